@@ -1,0 +1,88 @@
+using Cad.CyCore;
+using Cad.CyCore.Collections;
+using Cad.CyCore.Tools;
+using Cad.CyCore.Visu.OpenGL2;
+using Cad.CyCore.VisuSettings;
+using Cad.CyMath;
+using Cad.CyMath.Collections;
+using Cad.PlugIns.SurfaceEditor.GridElements.Elements;
+using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
+using Cad.PlugIns.SurfaceEditor.GridElements.Operations;
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Cad.CyVisu.Public;
+using Cad.CyVisu.Public.VisuSettings;
+using PlaneSelection;
+
+namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
+{
+    public class ToolChoosePlaneAndElement : ToolChoosePlane
+    {
+        protected List<Guid> parentElements = new List<Guid>();
+        BasePropertiesCollList _props;
+        public ToolChoosePlaneAndElement(Document doc, BFoil foil, string undoText)
+            : base(doc, foil, undoText)
+        {
+            _props = Application.BaseProps.FindBasePropertiesList(typeof(SurfaceGridElement), 0);
+
+            if (_props.Count == 0)
+            {
+                _props.Add(new ElementSurfaceProperties(typeof(SurfaceGridElement), 0, ElementSurfaceProperties.ElementUsage.OnElement, false));
+            }
+        }
+
+        protected override Result TransferPoint(Vector3 point)
+        {
+            base.TransferPoint(point);
+
+            SnapInfo snapInfo = SnapInfo;
+
+            BaseObject ba = null;
+
+            if (snapInfo != null && snapInfo.Count > 0)
+            {
+                for (int i = 0; i < snapInfo.Count; i++)
+                {
+                    if (snapInfo[i].SnapObject3D != null)
+                    {
+                        ba = document.FindBaseObjectByGuid(snapInfo[i].SnapObject3D.GUID) as BaseObject;
+
+                        if (ba == null)
+                        {
+                            ISceneNode _node = snapInfo[i].SnapObject3D.Parent;
+                            while (_node != null)
+                            {
+                                ba = document.FindBaseObjectByGuid(_node.GUID) as BaseObject;
+
+                                if (ba != null)
+                                    break;
+                                _node = _node.Parent;
+                            }
+                        }
+                    }
+                }
+
+                ResultingObject = new ChosenPlaneResult(ResultingObject as Plane, ba, new Poly3ExList());
+                return Result.Finish;
+            }
+
+            if (ChosenPlane != null)
+            {
+                ResultingObject = new ChosenPlaneResult(ResultingObject as Plane, ba, new Poly3ExList());
+                return Result.Finish;
+            }
+
+            return Result.Continue;
+        }
+
+        public override BasePropertiesCollList Properties
+        {
+            get
+            {
+                return _props;
+            }
+        }
+    }
+
+}

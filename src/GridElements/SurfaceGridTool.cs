@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Drawing.Design;
+using System.Text;
+using System.Drawing.Drawing2D;
+
+using Cad.CyAEC;
+using Cad.CyCore;
+using Cad.CyCore.Tools;
+using Cad.CyGUI;
+using Cad.CyMath;
+using Cad.CyMath.Collections;
+using Cad.CyUtil;
+using Cad.CyUtil.Collections;
+using Cad.CyUtil.Attributes;
+
+using Cad.PlugIns.SurfaceEditor;
+using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
+using Cad.PlugIns.SurfaceEditor.GridElements.Elements;
+using Cad.PlugIns.SurfaceEditor.GridElements.Plants;
+
+namespace SurfaceInsertion
+{
+    internal class SurfaceGridInserter
+    {
+        internal static void InsertSurfaceGrid(Tool tool, Poly3ExList p, List<Guid> childHosts, Plane plane, SurfaceType type)
+        {
+            bool active = tool.Document.DisableAllViewMans(ViewManEnableToggleFlags.OnlyElementBorders);
+            try
+            {
+                SurfaceGridElement elem = new SurfaceGridElement(tool.Document, p,
+                                                                  tool.Properties, childHosts, plane, type, false, false);
+                if (elem.ShowDialog() == DialogResult.OK)
+                {
+                    Cad.CyCore.Application.ActiveDocument.Insert(elem, tool.Foil, ResourceHelper.GetString("strInsertSurface"));
+                }
+            }
+            catch (Exception e)
+            {
+                Logging.Log(null, e);
+            }
+            finally
+            {
+                if (active)
+                {
+                    tool.Document.EnableAllViewMans(true);
+                }
+            }
+        }
+    }
+}
