@@ -19,6 +19,7 @@ using Cad.PlugIns.SurfaceEditor;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
 using Cad.PlugIns.SurfaceEditor.GridElements.Elements;
 using Cad.PlugIns.SurfaceEditor.GridElements.Plants;
+using ResourceHelper = Cad.PlugIns.SurfaceEditor.ResourceHelper;
 
 namespace SurfaceInsertion
 {
@@ -31,6 +32,8 @@ namespace SurfaceInsertion
             {
                 SurfaceGridElement elem = new SurfaceGridElement(tool.Document, p,
                                                                   tool.Properties, childHosts, plane, type, false, false);
+                elem.ElementProps.BuildCrossGrid();
+                elem.Rebuild(true);
                 if (elem.ShowDialog() == DialogResult.OK)
                 {
                     Cad.CyCore.Application.ActiveDocument.Insert(elem, tool.Foil, ResourceHelper.GetString("strInsertSurface"));

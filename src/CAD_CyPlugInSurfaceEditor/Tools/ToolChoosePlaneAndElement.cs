@@ -1,19 +1,16 @@
 using Cad.CyCore;
 using Cad.CyCore.Collections;
 using Cad.CyCore.Tools;
-using Cad.CyCore.Visu.OpenGL2;
-using Cad.CyCore.VisuSettings;
 using Cad.CyMath;
 using Cad.CyMath.Collections;
 using Cad.PlugIns.SurfaceEditor.GridElements.Elements;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
-using Cad.PlugIns.SurfaceEditor.GridElements.Operations;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Cad.CyVisu.Public;
-using Cad.CyVisu.Public.VisuSettings;
 using PlaneSelection;
+using Application = Cad.CyCore.Application;
 
 namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
 {

@@ -5,13 +5,13 @@ using Cad.CyAEC.Elements;
 using Cad.CyCore;
 using Cad.CyCore.Collections;
 using Cad.CyMath;
-using Cad.CyGUI.Visu.OpenGL2;
 using Cad.CyCore.Tools;
 using Cad.CyAEC.Elements.Wall;
 using Cad.CyCore.Grids;
 using Cad.CySolid;
 using Cad.PlugIns.SurfaceEditor.GridElements.Cursors;
 using Cad.CyMath.Geo3D;
+using Application = Cad.CyCore.Application;
 
 namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
 {

@@ -8,7 +8,6 @@ using Cad.CyMath.Geo3D;
 using Cad.CyUtil;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
 using Cad.PlugIns.SurfaceEditor.GridElements.Elements;
-using Cad.PlugIns.SurfaceEditor.GridElements.Operations;
 using Cad.PlugIns.SurfaceEditor.Resources;
 using System;
 using System.Windows.Forms;
@@ -18,9 +17,10 @@ using Cad.CyAEC.Elements.Surfaces;
 using Cad.CyAEC.Model;
 using Cad.CyAEC.Materials;
 using Cad.CyMath.Collections;
+using SurfaceInsertion;
 using PlaneSelection;
-using u;
 using ResultingWallData = Cad.CyAEC.Elements.Wall.MultiWallPlaneTool.ResultingWallData;
+using Application = Cad.CyCore.Application;
 
 namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
 {
@@ -73,6 +73,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
         {
             get { return _element; }
         }
+
+        public override BasePropertiesCollList Properties => _props;
 
         #endregion
 
@@ -141,7 +143,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
             elementSurfaceProperties.Width = gridElementSurfaceProperties.ElementWidth;
             elementSurfaceProperties.Height = gridElementSurfaceProperties.ElementHeight;
 
-            elementSurfaceProperties.rp(true, (Poly3ExList)null);
+            elementSurfaceProperties.CreateParts(true, (Poly3ExList)null);
 
             _props.Add(gridElementProps);
 
@@ -149,7 +151,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
 
             _element = newElement;
 
-            newElement.ElementSurfaceProps.rp(true, (Poly3ExList)null);
+            newElement.ElementSurfaceProps.CreateParts(true, (Poly3ExList)null);
 
             newElement.ElementProps.BuildCrossGrid();
 
@@ -199,6 +201,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
         public override void OnDeactivate(Result result)
         {
             base.OnDeactivate(result);
+            if (result == Result.Finished && _result != null)
+                SurfaceGridInserter.InsertSurfaceGrid(this, _result.Polygons, _result.ParentElements, _referencePlane, SurfaceType.Plane);
 
             if (_element != null)
             {

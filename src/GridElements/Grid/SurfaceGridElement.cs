@@ -16,7 +16,6 @@ using Cad.CyCore.Collections;
 using Cad.CyCore.Export;
 using Cad.CyCore.Graphics2D;
 using Cad.CyCore.Grids;
-using Cad.CyCore.Hatchures;
 using Cad.CyCore.V2D;
 using Cad.CyGUI.Base;
 using Cad.CyGUI.Drawing;

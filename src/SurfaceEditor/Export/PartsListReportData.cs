@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Cad.CyCore;
 using Cad.CyCore.Export;
 using Cad.CyGUI.Base;
-using Cad.CyGUI.Base.Settings;
 using Cad.CyMath.Geo3D;
 using Cad.CyUtil;
 using Cad.CyUtil.Configuration;

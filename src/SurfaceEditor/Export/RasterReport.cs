@@ -6,15 +6,12 @@ using Cad.CyGUI.Base;
 using Cad.CyGUI.Controls;
 using Cad.CyCore;
 using Cad.CyUtil.Collections;
-using Cad.CyCore.Enum;
 using Cad.PlugIns.SurfaceEditor.Resources;
 using Cad.CyUtil;
 using Cad.CyUtil.IO;
 using Cad.CyCore.Labeling;
 using Cad.CyCore.Export;
-using Cad.CyCore.UserInterface;
 using System.Text;
-using Cad.CyCore.Breakpoints;
 using Cad.CyMath;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
 using Cad.PlugIns.SurfaceEditor.GridElements.PartsList;
@@ -22,10 +19,8 @@ using Cad.PlugIns.SurfaceEditor.GridElements;
 using Cad.PlugIns.SurfaceEditor.GridElements.Elements;
 using Cad.CyCore.Grids;
 using Cad.CyCore.V2D;
-using Cad.CyCore.Projects;
 using Cad.CyCore.Collections;
 using Cad.CyAEC;
-using Cad.CyUtil.Math;
 using PartsListExport;
 
 namespace Cad.PlugIns.SurfaceEditor.Export
@@ -92,6 +87,14 @@ namespace Cad.PlugIns.SurfaceEditor.Export
             return result;
         }
 
+        private void InitializeDialogPage()
+        {
+            if (this.Controls.Count == 0)
+            {
+                this.InitializeComponent();
+            }
+        }
+
         public override void PostInitialize()
         {
             base.PostInitialize();
@@ -106,9 +109,9 @@ namespace Cad.PlugIns.SurfaceEditor.Export
 			if (dlgData != null)
 			{
 				reportDataControl.ReportSettings = dlgData;
-				for (int i = 1; i < SurfaceEditor.partsListControl.PlantList.AvailablePlants.Count; ++i)
+				for (int i = 1; i < SurfaceEditor.partsListControl.PartsListManager.PlantItems.Count; ++i)
 				{
-					PlantListItem plantItem = SurfaceEditor.partsListControl.PlantList.AvailablePlants[i];
+					PlantListItem plantItem = SurfaceEditor.partsListControl.PartsListManager.PlantItems[i];
 					dlgData.PlantsToExport.Add(plantItem);
 					TreeNode plantNode = new TreeNode(plantItem.Name);
 					plantNode.Tag = plantItem;

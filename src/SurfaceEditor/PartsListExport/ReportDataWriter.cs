@@ -11,10 +11,8 @@ using Cad.PlugIns.SurfaceEditor.GridElements;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
 using Cad.PlugIns.SurfaceEditor.GridElements.PartsList;
 using Cad.PlugIns.SurfaceEditor.GridElements.Plants;
-using Cad.PlugIns.SurfaceEditor.Properties;
 using Cad.PlugIns.SurfaceEditor.Resources;
 using Cad.PlugIns.SurfaceEditor.Tools;
-using Cad.PlugIns.SurfaceEditor.UserInterface;
 using Infragistics.Win.UltraWinEditors;
 using System;
 using System.Collections.Generic;
@@ -104,7 +102,7 @@ namespace PartsListExport
 		{
 			FrontViewForm inlayCreator = new FrontViewForm();
         	DefaultFrontViewObject va = new DefaultFrontViewObject(null);
-            va.DisplayList = field.ElementFacadeProps.CreateDisplayList(Vector2.zeroVector, null, null, Color.Empty,true, field.MainSurface.Contours.GetBBox().CreatePolygon());
+            va.DisplayList = field.ElementFacadeProps.BuildDisplayItems(Vector2.zeroVector, null, null, Color.Empty,true, field.MainSurface.Contours.GetBBox().CreatePolygon());
 			
 			inlayCreator.Size = new Size(900,900);
         	inlayCreator.Insert(new BaseList<IFrontViewRepresentable>() { va },true);

@@ -5,10 +5,8 @@ namespace Cad.PlugIns.SurfaceEditor
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using Cad.CyAEC.Base;
     using Cad.CyAEC.Elements.Surfaces;
     using Cad.CyCore;
-    using Cad.CyCore.Base;
     using Cad.CyCore.Graphics3D;
     using Cad.CyGUI.Base;
     using Cad.CyGUI.Controls;
@@ -504,6 +502,14 @@ namespace Cad.PlugIns.SurfaceEditor
                 calcedArea += remainingSurf.Area;
             }
             numArea.Value = Util.Round(calcedArea + correction,2);
+        }
+
+        private void InitializePage()
+        {
+            if (this.Controls.Count == 0)
+            {
+                this.InitializeComponent();
+            }
         }
 
         public override void PostInitialize()

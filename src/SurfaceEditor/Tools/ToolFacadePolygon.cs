@@ -4,10 +4,8 @@ using Cad.CyAEC.Elements.Wall;
 using Cad.CyCore;
 using Cad.CyCore.Cursors;
 using Cad.CyCore.Tools;
-using Cad.CyGUI.Util;
 using Cad.CyMath;
 using Cad.CyMath.Geo3D;
-using Cad.CyMath.Util;
 using Cad.CyVisu;
 using Cad.CyVisu.Public;
 using System.Windows.Forms;
@@ -17,10 +15,10 @@ using Cad.CyCore.Collections;
 using System.Collections.Generic;
 using Cad.CyMath.Collections;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
-using Cad.CyCore.VisuSettings;
-using Cad.CyCore.Visu.OpenGL2;
 using PlaneSelection;
 using ResultingWallData = Cad.CyAEC.Elements.Wall.MultiWallPlaneTool.ResultingWallData;
+using Application = Cad.CyCore.Application;
+using static Cad.CyMath.Util;
 
 namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
 {

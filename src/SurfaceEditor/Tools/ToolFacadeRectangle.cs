@@ -4,7 +4,6 @@ using Cad.CyAEC.Elements.Wall;
 using Cad.CyCore;
 using Cad.CyCore.Cursors;
 using Cad.CyCore.Tools;
-using Cad.CyGUI.Util;
 using Cad.CyMath;
 using Cad.CyMath.Geo3D;
 using Cad.CyVisu.Public;
@@ -15,12 +14,9 @@ using System.Collections.Generic;
 using Cad.CyCore.Collections;
 using Cad.CyMath.Collections;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
-using Cad.CyCore.VisuSettings;
-using Cad.CyCore.Visu.OpenGL2;
-using Cad.CyMath.Util;
 using PlaneSelection;
-using u;
 using ResultingWallData = Cad.CyAEC.Elements.Wall.MultiWallPlaneTool.ResultingWallData;
+using Application = Cad.CyCore.Application;
 
 namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Cad.CyAEC.Elements;
-using Cad.CyAEC.Private.Elements;
 using Cad.CyCore;
 using Cad.CyCore.Collections;
 using Cad.CyCore.Cursors;

@@ -12,7 +12,6 @@ using Cad.CyMath.Geo3D;
 using Cad.CyMath.Collections;
 using Cad.CyAEC.Elements;
 using Cad.CyAEC.Elements.Surfaces;
-using Cad.CyVisu.OpenGL;
 
 namespace Cad.PlugIns.SurfaceEditor {
 	[Serializable]

@@ -3,12 +3,8 @@ using System.Runtime.Serialization;
 using Cad.CyCore;
 using Cad.CyGUI.Base;
 using Cad.CyMath.Geo3D;
-using Cad.CyVisu.OpenGL;
-using Cad.CyVisu.DXF;
-using Cad.CyVisu.Graphisoft;
 using Cad.CyAEC.Elements;
 using Cad.CyAEC.Elements.Surfaces;
-using Cad.CyAEC.Elements.Property;
 
 namespace Cad.PlugIns.SurfaceEditor
 {
@@ -19,7 +15,7 @@ namespace Cad.PlugIns.SurfaceEditor
 		{
 		}
 
-		public SurfaceContour (SurfaceContour source) : base (source)
+		public SurfaceContour (Cad.CyAEC.Elements.Surfaces.SurfaceContour source) : base (source)
 		{
 		}
 		

@@ -14,7 +14,6 @@ using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
 
 //// source CyCAD base assemblies
 using Cad.CyAEC;
-using Cad.CyAEC.AECManager;
 using Cad.CyAEC.Elements.Surfaces;
 using Cad.CyAEC.Elements;
 using Cad.CyAEC.Materials;
@@ -24,10 +23,7 @@ using Cad.CyGUI;
 using Cad.CyGUI.Base;
 
 using Cad.CyCore;
-using Cad.CyCore.Base;
 using Cad.CyCore.V2D;
-using Cad.CyCore.Utilities;
-using Cad.CyCore.Hatchures;
 
 using Cad.CyMath;
 using Cad.CyMath.Geo2D;
@@ -58,7 +54,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     public enum ElementUsage
     {
       OnElement,
-      InElement
+      InElement,
+      Surface,
+      SubCover
     }
 
     #region Private Variables

@@ -18,7 +18,6 @@ using Cad.CyCore.PlugIn;
 using Cad.CyPlugIn;
 using Cad.CyAEC;
 using Cad.CyAEC.Elements.Wall;
-using Cad.CyAEC.Elements.Lists.PartsList;
 using Cad.CyAEC.Elements.Surfaces;
 using Cad.CyAEC.Model;
 using Cad.CyUtil.Configuration;

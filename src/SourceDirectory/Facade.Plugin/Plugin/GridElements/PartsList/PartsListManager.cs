@@ -8,14 +8,12 @@ using Cad.CyAEC.Model;
 using Cad.CyCore;
 using Cad.CyCore.Export;
 using Cad.CyCore.Grids;
-using Cad.CyCore.Pdf;
-using Cad.CyCore.Serialization;
 using Cad.CyGUI.Base;
 using Cad.CyMath;
 using Cad.CyUtil;
 using Cad.CyUtil.Collections;
+using Cad.PlugIns.SurfaceEditor.GridElements.Elements;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
-using Cad.PlugIns.SurfaceEditor.Interface;
 using Cad.PlugIns.SurfaceEditor.Resources;
 
 namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList

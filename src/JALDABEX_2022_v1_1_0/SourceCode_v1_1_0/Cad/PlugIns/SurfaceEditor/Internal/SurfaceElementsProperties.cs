@@ -5,21 +5,14 @@ namespace Cad.PlugIns.SurfaceEditor
 
     using Cad.CyMath;
     using Cad.CyMath.Collections;
-    using Cad.CyMath.Interfaces;
     using Cad.CyUtil;
     using Cad.CyUtil.Attributes;
-    using Cad.CyVisu.Scene;
     using Cad.CyAEC.Elements;
     using Cad.CyAEC.Materials;
-    using Cad.CyAEC.Elements.Bases;
-    using Cad.CyAEC.Elements.Labels;
-    using Cad.CyAEC.Messages;
     using Cad.CyAEC.Collections;
     using Cad.CyAEC;
     using Cad.CyGUI.Base;
     using Infragistics.Win;
-    using Infragistics.Win.Misc;
-    using Infragistics.Win.UltraWinGrid;
 
     using System.Windows.Forms;
 

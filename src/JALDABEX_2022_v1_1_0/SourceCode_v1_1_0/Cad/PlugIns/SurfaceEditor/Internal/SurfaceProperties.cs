@@ -9,18 +9,13 @@ namespace Cad.PlugIns.SurfaceEditor
     using Cad.CyUtil;
     using Cad.CyUtil.Attributes;
     using Cad.CyGUI.Base;
-    using Cad.CyVisu.Scene;
-    using Cad.CyVisu.Base;
     using Cad.CyAEC;
     using Cad.CyAEC.Collections;
-    using Cad.CyAEC.Helpers;
     using Cad.CyAEC.Elements;
     using Cad.CyAEC.Elements.Surfaces;
     using Cad.CySolid;
     using Cad.CyAEC.Materials;
     using Infragistics.Win;
-    using Infragistics.Win.Misc;
-    using Infragistics.Win.UltraWinGrid;
 
     [Serializable]
     [ClassVersionAttribute( 10 )]
@@ -59,8 +54,8 @@ namespace Cad.PlugIns.SurfaceEditor
                         // Special Case: .NET problem!
                         if (enumerator.Name == "Contours")
                         {
-                            List<SurfaceContour> oldContours = (List<SurfaceContour>)enumerator.Value;
-                            this.contours = new List<SurfaceContour>();
+                            var oldContours = (List<Cad.CyAEC.Elements.Surfaces.SurfaceContour>)enumerator.Value;
+                            this.contours = new List<Cad.CyAEC.Elements.Surfaces.SurfaceContour>();
 
                             foreach (SurfaceContour contour in oldContours)
                             {

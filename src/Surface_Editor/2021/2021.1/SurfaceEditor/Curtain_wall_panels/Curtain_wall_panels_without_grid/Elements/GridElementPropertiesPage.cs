@@ -9,7 +9,6 @@ using Cad.CyGUI.Controls.ColorSelection;
 using Cad.CyMath;
 using Cad.CyUtil.IO;
 using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
-using Lorsatix.CyUtil.CyGUI.CyGUIDataControlBinding;
 
 
 namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
@@ -73,6 +72,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
         }
 
         /// <inheritdoc />
+        private void InitializePage()
+        {
+            if (this.Controls.Count == 0)
+            {
+                this.InitializeComponent();
+            }
+        }
+
         public override void PostInitialize()
         {
             base.PostInitialize();

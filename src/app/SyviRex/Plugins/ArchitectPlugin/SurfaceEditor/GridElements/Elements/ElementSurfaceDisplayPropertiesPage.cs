@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Cad.CyCore;
 using Cad.CyCore.Graphics2D;
-using Cad.CyCore.Resources;
-using Cad.CyCore.SDKWrapers;
 using Cad.CyGUI.Base;
 using Cad.CyUtil;
 
@@ -89,6 +87,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
             }
 
             return retValue;
+        }
+
+        private void InitializePage()
+        {
+            if (this.Controls.Count == 0)
+            {
+                this.InitializeComponent();
+            }
         }
 
         public override void PostInitialize()

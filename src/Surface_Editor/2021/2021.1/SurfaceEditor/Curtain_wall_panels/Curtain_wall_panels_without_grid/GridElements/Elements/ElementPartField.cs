@@ -7,7 +7,6 @@ using Cad.CyGUI;
 using Cad.CyGUI.Base;
 using Cad.CyPlugIn;
 using Cad.CyUtil;
-using Lorsatix.Utils.Namespaces;
 using Cad.CyCore.V2D;
 using Cad.CyMath.Geo2D;
 using Cad.CyMath;
@@ -53,6 +52,28 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
         #endregion
 
         #region Constructors
+        /// <summary>
+		/// Part of the parts grid with its surface, in row and column.
+		/// </summary>
+		internal ElementPartField(ElementPartFieldProperties properties, Poly2Ex surface, double width, double height, int row, int column)
+			: base(width, height, new Vector3(surface.GetCenter().x, surface.GetCenter().y, 0.0), new double[2], new double[2], row, column)
+		{
+			this.partFieldProperties = properties;
+			this.fieldGuid = Guid.NewGuid();
+			this.MainSurface = surface;
+			this.State = FieldState.Active;
+		}
+
+		/// <summary>
+		/// Deserialization constructor.
+		/// </summary>
+		protected ElementPartField(SerializationInfo info, StreamingContext context)
+			: base(info, context)
+		{
+			this.partFieldProperties = (ElementPartFieldProperties)info.GetValue("partFieldProperties", typeof(ElementPartFieldProperties));
+			this.fieldGuid = (Guid)info.GetValue("fieldGuid", typeof(Guid));
+		}
+
         /// <summary>
 		/// Copy constructor.
 		/// </summary>

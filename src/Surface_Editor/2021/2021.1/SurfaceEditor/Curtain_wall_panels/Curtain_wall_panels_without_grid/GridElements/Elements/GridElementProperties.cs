@@ -2,8 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Cad.CyAEC.Elements;
-using Cad.CyAEC.Materials.UI;
-using Cad.CyBase;
 using Cad.CyCore;
 using Cad.CyCore.Collections;
 using Cad.CyGUI.Base;
@@ -12,9 +10,6 @@ using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
 using Cad.CyUtil;
 using Cad.CyUtil.Attributes;
 using Cad.CyUtil.Collections;
-using Cad.CyUtil.Expr;
-using Cad.CyUtil.LorsatixUI.Pages;
-using Cad.CyUtil.Variables;
 using Cad.CyAEC.Materials;
 
 

@@ -6,7 +6,6 @@ using Cad.CyAEC.Elements;
 using Cad.CyCore;
 using Cad.CyCore.Collections;
 using Cad.CyCore.Grids;
-using Cad.CyCore.I18N;
 using Cad.CyGUI.Base;
 using Cad.CyMath;
 using Cad.CyUtil;
