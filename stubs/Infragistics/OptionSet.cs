@@ -25,12 +25,6 @@ namespace Infragistics.Win
         {
         }
 
-        public ValueListItem(object dataValue, string displayText)
-        {
-            DataValue = dataValue;
-            this.displayText = displayText;
-        }
-
         public event EventHandler Changed;
 
         public object DataValue { get; set; }
@@ -78,11 +72,6 @@ namespace Infragistics.Win
             return item;
         }
 
-        public ValueListItem Add(object dataValue, string displayText)
-        {
-            return Add(new ValueListItem(dataValue, displayText));
-        }
-
         public void AddRange(ValueListItem[] range)
         {
             foreach (ValueListItem item in range)
@@ -92,22 +81,6 @@ namespace Infragistics.Win
             }
 
             OnCollectionChanged();
-        }
-
-        public void Clear()
-        {
-            foreach (ValueListItem item in items)
-            {
-                item.Changed -= OnItemChanged;
-            }
-
-            items.Clear();
-            OnCollectionChanged();
-        }
-
-        public int IndexOf(ValueListItem item)
-        {
-            return items.IndexOf(item);
         }
 
         public IEnumerator<ValueListItem> GetEnumerator()
@@ -157,8 +130,6 @@ namespace Infragistics.Win.UltraWinEditors
 
         public int ItemSpacingHorizontal { get; set; }
 
-        public int ItemSpacingVertical { get; set; }
-
         public int CheckedIndex
         {
             get { return checkedIndex; }
@@ -179,15 +150,9 @@ namespace Infragistics.Win.UltraWinEditors
             }
         }
 
-        public ValueListItem CheckedItem
-        {
-            get { return checkedIndex >= 0 ? Items[checkedIndex] : null; }
-            set { CheckedIndex = value == null ? -1 : Items.IndexOf(value); }
-        }
-
         public object Value
         {
-            get { return CheckedItem?.DataValue; }
+            get { return checkedIndex >= 0 ? Items[checkedIndex].DataValue : null; }
             set
             {
                 int index = -1;
@@ -284,7 +249,7 @@ namespace Infragistics.Win.UltraWinEditors
                 }
                 else
                 {
-                    y += button.PreferredSize.Height + ItemSpacingVertical;
+                    y += button.PreferredSize.Height;
                 }
             }
         }

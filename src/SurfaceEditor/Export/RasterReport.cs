@@ -9,7 +9,6 @@ using Cad.CyUtil.Collections;
 using Cad.PlugIns.SurfaceEditor.Resources;
 using Cad.CyUtil;
 using Cad.CyUtil.IO;
-using Cad.CyCore.Labeling;
 using Cad.CyCore.Export;
 using System.Text;
 using Cad.CyMath;

@@ -1,6 +1,5 @@
 using Cad.CyCore;
 using Cad.CyCore.Grids;
-using Cad.CyCore.Labeling;
 using Cad.CyMath;
 using Cad.CyMath.Collections;
 using Cad.CyMath.Geo2D;

@@ -19,7 +19,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using Label = Cad.CyCore.Labeling.Label;
 
 namespace PartsListExport
 {

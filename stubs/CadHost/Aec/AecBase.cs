@@ -286,6 +286,11 @@ namespace Cad.CyAEC.Elements
             visualizationMaterials = (MaterialList)info.GetValue("visualizationMaterials", typeof(MaterialList)) ?? new MaterialList();
         }
 
+        public override object CloneUndo()
+        {
+            return new AECElement(this);
+        }
+
         public MaterialList VisualizationMaterials => visualizationMaterials;
 
         /// <summary>The element's properties belong to it (their Parent).</summary>
@@ -351,6 +356,11 @@ namespace Cad.CyAEC.Elements
         protected FacadeWall(SerializationInfo info, StreamingContext context) : base(info, context)
         {
         }
+
+        public override object CloneUndo()
+        {
+            return new FacadeWall(this);
+        }
     }
 
     /// <summary>An opening (window, door) in an element.</summary>
@@ -367,6 +377,11 @@ namespace Cad.CyAEC.Elements
 
         protected BaseOpening(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+        }
+
+        public override object CloneUndo()
+        {
+            return new BaseOpening(this);
         }
     }
 }
@@ -393,6 +408,11 @@ namespace Cad.CyAEC.Elements.Surfaces
 
         protected BConstructionalElement(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+        }
+
+        public override object CloneUndo()
+        {
+            return new BConstructionalElement(this);
         }
     }
 }

@@ -398,6 +398,11 @@ namespace Cad.CyAEC.Elements
             profileH = (Profile2)info.GetValue("profileH", typeof(Profile2));
         }
 
+        public override object CloneUndo()
+        {
+            return new BaseGridRowElement(this);
+        }
+
         /// <summary>The fields of the row.</summary>
         public GridRowBase Fields => fieldArray;
 
@@ -448,6 +453,11 @@ namespace Cad.CyAEC.Elements
         {
             column = (GridColumnBase)info.GetValue("column", typeof(GridColumnBase));
             profileV = (Profile2)info.GetValue("profileV", typeof(Profile2));
+        }
+
+        public override object CloneUndo()
+        {
+            return new BaseGridColumnElement(this);
         }
 
         /// <summary>The fields of the column.</summary>
@@ -508,6 +518,11 @@ namespace Cad.CyAEC.Elements
             columns = (List<BaseGridColumnElement>)info.GetValue("columns", typeof(List<BaseGridColumnElement>)) ?? new List<BaseGridColumnElement>();
         }
 
+        public override object CloneUndo()
+        {
+            return new BaseGridElement(this);
+        }
+
         public List<BaseGridRowElement> Rows => rows;
 
         public List<BaseGridColumnElement> Columns => columns;
@@ -537,6 +552,17 @@ namespace Cad.CyAEC.Elements
                 }
             }
             return null;
+        }
+
+        /// <summary>A material dropped on the element replaces the (first) material of the field under the point.</summary>
+        protected override void BeforeMaterialReplaced(ref IMaterial oldMaterial, Vector3 hitPosition)
+        {
+            if (GetFieldAtPosition(hitPosition) is AECGridField field && field.VisualizationMaterials.Count > 0)
+            {
+                oldMaterial = field.VisualizationMaterials[0];
+                return;
+            }
+            base.BeforeMaterialReplaced(ref oldMaterial, hitPosition);
         }
 
         /// <summary>Builds the element anew; the rows and columns belong to it.</summary>

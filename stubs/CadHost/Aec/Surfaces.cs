@@ -292,6 +292,11 @@ namespace Cad.CyAEC.Elements.Surfaces
             ShowFillPropsInSectionView = info.GetBoolean("showFillPropsInSectionView");
         }
 
+        public override object CloneUndo()
+        {
+            return new BaseSurfaceArea(this);
+        }
+
         /// <summary>The contours of the surface in world coordinates: [0] the outline with its openings.</summary>
         public Poly3ExList Contours => contours;
 

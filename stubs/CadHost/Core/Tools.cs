@@ -301,6 +301,10 @@ namespace Cad.CyCore.Tools
                     below.OnActivate();
                 }
             }
+            else
+            {
+                Application.StatusbarText = string.Empty;
+            }
 
             ActiveToolChanged?.Invoke(this, EventArgs.Empty);
             return tool;
@@ -579,6 +583,11 @@ namespace Cad.CyCore.Tools
                         break;
                     }
                 }
+            }
+
+            if (plane == null && point == null)
+            {
+                return Result.Updated;
             }
 
             ChosenPlane = plane ?? new Plane(new Vector3(0, 0, 1), new Vector3(point));

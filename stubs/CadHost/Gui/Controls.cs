@@ -316,7 +316,7 @@ namespace Cad.CyGUI.Controls
         public bool TextPositionControlsEnabled { get; set; }
     }
 
-    internal static class FileFilters
+    internal static partial class FileFilters
     {
         internal static string For(CyFileType fileType)
         {
@@ -347,8 +347,6 @@ namespace Cad.CyGUI.Controls.ColorSelection
             Cursor = Cursors.Hand;
         }
 
-        public event EventHandler ColorChanged;
-
         public Color Color
         {
             get { return color; }
@@ -361,7 +359,6 @@ namespace Cad.CyGUI.Controls.ColorSelection
 
                 color = value;
                 Invalidate();
-                ColorChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 

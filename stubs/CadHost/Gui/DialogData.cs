@@ -115,11 +115,6 @@ namespace Cad.CyGUI.Base
             UpdateDialogRequested?.Invoke(this, EventArgs.Empty);
         }
 
-        public DialogResult ShowDialog()
-        {
-            return ShowDialog(null);
-        }
-
         // Opens the page dialog with the pages of this data; on OK the pages have taken over their values.
         public DialogResult ShowDialog(IWin32Window owner)
         {
@@ -140,8 +135,6 @@ namespace Cad.CyGUI.Base
 
         public CyConfigCategory ConfigCategory { get; set; }
     }
-
-    public delegate void CyInitDialogEventHandler(object sender, CyInitDialogEventArgs e);
 
     public partial class CyInitDialogEventArgs : EventArgs
     {
@@ -164,8 +157,6 @@ namespace Cad.CyGUI.Base
 
         public DialogResult Result { get; }
     }
-
-    public delegate void CyPageSelectionEventHandler(CyDialogPageContainer sender, CyPageSelectionEventArgs e);
 
     public partial class CyPageSelectionEventArgs : EventArgs
     {

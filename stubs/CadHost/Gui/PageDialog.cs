@@ -159,8 +159,6 @@ namespace Cad.CyGUI.Base
             tree.AfterSelect += (sender, e) => SelectNode(e.Node?.Tag as CyPageNode);
         }
 
-        public event CyPageSelectionEventHandler PageSelected;
-
         public CyPageDialog PageDialog { get; }
 
         public CyPageNodeCollection PageNodes { get; }
@@ -171,7 +169,7 @@ namespace Cad.CyGUI.Base
         }
 
         // All nodes, depth first in the order they were added.
-        public List<CyPageNode> GetAllNodes()
+        private List<CyPageNode> GetAllNodes()
         {
             var result = new List<CyPageNode>();
             CollectNodes(PageNodes, result);
@@ -224,16 +222,14 @@ namespace Cad.CyGUI.Base
             return needed;
         }
 
-        public void SelectNode(CyPageNode node)
+        private void SelectNode(CyPageNode node)
         {
             if (node == null || node == selectedNode)
             {
                 return;
             }
 
-            CyPageNode previous = selectedNode;
-            var args = new CyPageSelectionEventArgs(previous, node);
-            previous?.DialogPage?.OnPageDeactivated(this, args);
+            var args = new CyPageSelectionEventArgs(selectedNode, node);
 
             pageArea.Controls.Clear();
             selectedNode = node;
@@ -249,7 +245,6 @@ namespace Cad.CyGUI.Base
             }
 
             node.DialogPage?.OnPageActivated(this, args);
-            PageSelected?.Invoke(this, args);
         }
 
         private static void CollectNodes(CyPageNodeCollection nodes, List<CyPageNode> result)
@@ -360,7 +355,7 @@ namespace Cad.CyGUI.Base
 
         public PageEventHandlingType DataEventHandling { get; set; }
 
-        public bool PagesInitialized { get; private set; }
+        private bool PagesInitialized { get; set; }
 
         public List<CyUserDialogPage> Pages
         {
@@ -416,14 +411,8 @@ namespace Cad.CyGUI.Base
             CloseWith(DialogResult.Cancel);
         }
 
-        // Builds a dialog with the pages of one data object and shows it modally.
+        // Builds a dialog with the pages of one data object, shows it modally and returns the result.
         public static DialogResult ShowDataDialog(CyDialogData data, string title, IWin32Window owner)
-        {
-            return ShowPagesDialog(args => args.AddPages(data), title, owner);
-        }
-
-        // Builds a dialog (addPages adds the pages to the args), shows it modally and returns the result.
-        public static DialogResult ShowPagesDialog(Func<CyDialogPageArgs, bool> addPages, string title, IWin32Window owner)
         {
             using (var dialog = new CyPageDialog())
             {
@@ -432,7 +421,7 @@ namespace Cad.CyGUI.Base
                     dialog.Text = title;
                 }
 
-                addPages(new CyDialogPageArgs(dialog));
+                new CyDialogPageArgs(dialog).AddPages(data);
                 if (dialog.PageContainer.PageNodes.Count == 0)
                 {
                     return DialogResult.Cancel;

@@ -2,7 +2,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 
 namespace Cad.CyGUI.Base
@@ -17,7 +16,6 @@ namespace Cad.CyGUI.Base
         // Set by the pages while they move values between controls and data.
         protected bool updatingDialogData;
 
-        private bool componentsInitialized;
         private int initializing;
 
         public CyUserDialogPage()
@@ -46,21 +44,6 @@ namespace Cad.CyGUI.Base
         [Browsable(false)]
         public CyPageNode PageNode { get; internal set; }
 
-        [Browsable(false)]
-        public CyPageDialog PageDialog
-        {
-            get { return PageNode?.DialogPageContainer?.PageDialog; }
-        }
-
-        [Browsable(false)]
-        public bool IsPreInitialized
-        {
-            get { return preInitialized; }
-        }
-
-        [Browsable(false)]
-        public bool IsModified { get; private set; }
-
         public void SetDataReference(CyDialogData data)
         {
             Data = data;
@@ -81,39 +64,6 @@ namespace Cad.CyGUI.Base
             }
         }
 
-        // Builds the page's controls: runs the designer method InitializeComponent of the page class (once).
-        protected void InitializePage()
-        {
-            if (componentsInitialized)
-            {
-                return;
-            }
-
-            componentsInitialized = true;
-            for (Type type = GetType(); type != null && type != typeof(CyUserDialogPage); type = type.BaseType)
-            {
-                MethodInfo method = type.GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (method != null)
-                {
-                    try
-                    {
-                        method.Invoke(this, null);
-                    }
-                    catch (TargetInvocationException ex)
-                    {
-                        throw ex.InnerException ?? ex;
-                    }
-
-                    return;
-                }
-            }
-        }
-
-        protected void InitializeDialogPage()
-        {
-            InitializePage();
-        }
-
         // Moves values between controls and data: true = controls -> data, false = data -> controls.
         protected virtual UpdateDialogDataResult UpdateDialogData(bool updateDialogData)
         {
@@ -124,7 +74,6 @@ namespace Cad.CyGUI.Base
         protected virtual void OnInitDialogPage(object sender, CyInitDialogEventArgs e)
         {
             UpdateDialogData(false);
-            IsModified = false;
         }
 
         protected virtual void OnFinishingDialogPage(object sender, CyFinishDialogEventArgs e)
@@ -137,20 +86,13 @@ namespace Cad.CyGUI.Base
             FinishedDialogPage?.Invoke(sender, e);
         }
 
-        // Handler pages may attach to their own FinishedDialogPage event.
+        // Handler pages may attach to their own FinishedDialogPage event (a hook for derived pages).
         protected virtual void OnPageFinished(object sender, CyFinishDialogEventArgs e)
         {
-            if (e.Result == DialogResult.OK)
-            {
-                IsModified = false;
-            }
         }
 
+        // Called when the page is shown in the dialog (a hook for derived pages).
         public virtual void OnPageActivated(CyDialogPageContainer sender, CyPageSelectionEventArgs psea)
-        {
-        }
-
-        public virtual void OnPageDeactivated(CyDialogPageContainer sender, CyPageSelectionEventArgs psea)
         {
         }
 
@@ -162,7 +104,6 @@ namespace Cad.CyGUI.Base
                 return;
             }
 
-            IsModified = true;
             DialogPageChanging?.Invoke(this, e);
         }
 
@@ -173,7 +114,6 @@ namespace Cad.CyGUI.Base
                 return;
             }
 
-            IsModified = true;
             DialogPageChanged?.Invoke(this, e);
         }
 

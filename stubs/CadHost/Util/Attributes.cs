@@ -12,12 +12,6 @@ namespace Cad.CyUtil.Attributes
         }
 
         public int Version { get; }
-
-        public static int GetVersion(Type type)
-        {
-            var attribute = (ClassVersionAttribute)GetCustomAttribute(type, typeof(ClassVersionAttribute), false);
-            return attribute == null ? 0 : attribute.Version;
-        }
     }
 
     public enum AssignablePropertyType

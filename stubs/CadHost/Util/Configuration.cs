@@ -13,9 +13,7 @@ namespace Cad.CyUtil.Configuration
 {
     public enum CyConfigCategoryType
     {
-        Application,
-        UserData,
-        Document
+        UserData
     }
 
     // File format (one element per category / option, nested as the categories are):
@@ -34,13 +32,11 @@ namespace Cad.CyUtil.Configuration
         public CyConfigCategory(string itemName)
         {
             ItemName = itemName;
-            Categories = new CyConfigCategoryCollection(this);
+            Categories = new CyConfigCategoryCollection();
             Options = new CyConfigOptionCollection();
         }
 
         public string ItemName { get; set; }
-
-        public CyConfigCategory ParentCategory { get; internal set; }
 
         public CyConfigCategoryCollection Categories { get; }
 
@@ -69,11 +65,6 @@ namespace Cad.CyUtil.Configuration
             {
                 option.Value = value;
             }
-        }
-
-        public CyConfigCategory GetOrAddCategory(string name)
-        {
-            return Categories[name] ?? Categories.Add(name);
         }
 
         public static CyConfigCategory Load(string fileName)
@@ -169,12 +160,6 @@ namespace Cad.CyUtil.Configuration
     public partial class CyConfigCategoryCollection : IEnumerable<CyConfigCategory>
     {
         private readonly List<CyConfigCategory> items = new List<CyConfigCategory>();
-        private readonly CyConfigCategory owner;
-
-        internal CyConfigCategoryCollection(CyConfigCategory owner)
-        {
-            this.owner = owner;
-        }
 
         public int Count
         {
@@ -198,7 +183,6 @@ namespace Cad.CyUtil.Configuration
 
         public CyConfigCategory Add(CyConfigCategory category)
         {
-            category.ParentCategory = owner;
             items.Add(category);
             return category;
         }
@@ -260,7 +244,7 @@ namespace Cad.CyUtil.Configuration
         }
     }
 
-    internal static class CyConfigValueConverter
+    internal static partial class CyConfigValueConverter
     {
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 

@@ -8,7 +8,6 @@ namespace Cad.CyUtil.IO
         CyJpeg,
         Template,
         Report,
-        Profile,
-        Config
+        Profile
     }
 }

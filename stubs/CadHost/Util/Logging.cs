@@ -6,14 +6,11 @@ namespace Cad.CyUtil
     public enum LoggingType
     {
         Info,
-        Warning,
         Error
     }
 
     public static partial class Logging
     {
-        public static event EventHandler<LoggingEventArgs> Logged;
-
         public static void Log(object sender, string message)
         {
             Write(sender, message, null, LoggingType.Info);
@@ -39,24 +36,7 @@ namespace Cad.CyUtil
             }
 
             Console.Error.WriteLine("[{0}] {1}: {2}", type, source, text);
-            Logged?.Invoke(sender, new LoggingEventArgs(type, text, exception));
         }
-    }
-
-    public partial class LoggingEventArgs : EventArgs
-    {
-        public LoggingEventArgs(LoggingType type, string message, Exception exception)
-        {
-            Type = type;
-            Message = message;
-            Exception = exception;
-        }
-
-        public LoggingType Type { get; }
-
-        public string Message { get; }
-
-        public Exception Exception { get; }
     }
 
     public static partial class LoggingExtensions
