@@ -34,8 +34,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
         private GridAlignment _alignmentX = GridAlignment.LeftToRight;
         private GridAlignment _alignmentY = GridAlignment.BottomToTop;
         private bool _wholeElementsOnly;
-        private string _profileFileH = string.Empty;
-        private string _profileFileV = string.Empty;
+        private string _profileFileH = "RailH40.profile";
+        private string _profileFileV = "RailV60.profile";
         private bool _useHorizontalProfiles = true;
         private bool _useVerticalProfiles = true;
         private string _texture = string.Empty;

@@ -19,6 +19,7 @@ using Cad.CyGUI.Base;
 using Cad.CyMath;
 using Cad.CyMath.Geo3D;
 using Cad.CyPlugIn;
+using Cad.CyUtil.IO;
 using Cad.CyVisu.Public;
 using Application = Cad.CyCore.Application;
 
@@ -55,6 +56,7 @@ namespace Cad.Host
         private static void Start(string plugInFile, string plugInDir)
         {
             GlobalConfig.DataPath = Path.Combine(plugInDir, "Data");
+            IOManager.IORegistry[CyFileType.Profile].DefaultPaths.Add(new IOPath(Path.Combine(GlobalConfig.DataPath, "Profiles")));
             host = new PlugInHost();
             try
             {
