@@ -12,7 +12,8 @@ namespace SurfaceEditor.Tests
     /// </summary>
     internal static class CadHostRun
     {
-        internal static string Dir => Path.GetDirectoryName(typeof(CadHostRun).Assembly.Location);
+        // The build output (CodeBase): the runner may load the tests from a shadow copy without the host beside them.
+        internal static string Dir => Path.GetDirectoryName(new Uri(typeof(CadHostRun).Assembly.CodeBase).LocalPath);
 
         internal static string Run(params string[] commands)
         {
