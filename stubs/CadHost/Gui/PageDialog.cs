@@ -374,6 +374,8 @@ namespace Cad.CyGUI.Base
             foreach (CyUserDialogPage page in Pages)
             {
                 page.RunInitDialogPage(this);
+                page.DialogPageChanged -= OnDialogPageChanged;
+                page.DialogPageChanged += OnDialogPageChanged;
                 if (page.Data != null)
                 {
                     page.Data.UpdateDialogRequested -= OnUpdateDialogRequested;
@@ -508,6 +510,15 @@ namespace Cad.CyGUI.Base
             if (Visible && !Modal)
             {
                 Close();
+            }
+        }
+
+        // With CommandChangedProperty a page's change is taken over at once (the page then shows what follows from it).
+        private void OnDialogPageChanged(object sender, EventArgs e)
+        {
+            if (DataEventHandling == PageEventHandlingType.CommandChangedProperty && !finished)
+            {
+                ((CyUserDialogPage)sender).RunUpdateDialogData(true);
             }
         }
 
