@@ -135,15 +135,15 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
             _props.Remove(elementSurfaceProperties);
             #endregion
 
-            GridElementProperties gridElementProps = new GridElementProperties(elementSurfaceProperties);
-
-            gridElementProps.Material = (IAECMaterial)gridElementProps.Material.Clone();
-            ((AECMaterial)gridElementProps.Material).LoadVisuMaterial();
-
             elementSurfaceProperties.Width = gridElementSurfaceProperties.ElementWidth;
             elementSurfaceProperties.Height = gridElementSurfaceProperties.ElementHeight;
 
             elementSurfaceProperties.CreateParts(true, (Poly3ExList)null);
+
+            GridElementProperties gridElementProps = new GridElementProperties(elementSurfaceProperties);
+
+            gridElementProps.Material = (IAECMaterial)gridElementProps.Material.Clone();
+            ((AECMaterial)gridElementProps.Material).LoadVisuMaterial();
 
             _props.Add(gridElementProps);
 
