@@ -500,7 +500,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
       set { _previewCtl = value; }
     }
 
-    public TextData TextData { get; set; }
+    public TextData TextData { get { return _textInfo; } set { _textInfo = value; } }
 
     /// <summary>
     /// Position eines Bausteintyps im Individuelle-Typen-Format
