@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Cad.CyCore.Grids;
 using Cad.CyCore.V2D;
 using Cad.CyGUI.Drawing;
@@ -98,24 +99,26 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     internal List<MeasureDisplayItem> CreateFrontViewElementRepresentation(bool details, bool withTranslation)
     {
       List<MeasureDisplayItem> measures = new List<MeasureDisplayItem>();
-      BBox3 box = _partsList.Contour.GetBBox();
-      Vector2 origin = withTranslation ? new Vector2(-box.Width / 2.0, -box.Depth / 2.0) : new Vector2(box.min.x, box.min.y);
+      // The parts' cells lie side by side from the origin (their surfaces are smaller by the borders).
+      double width = _partsList.Rows.Count > 0 ? _partsList.Rows[0].GridFields.Sum(field => field.Width) : 0.0;
+      double height = _partsList.Rows.Sum(row => row.GridFields.Count > 0 ? row.GridFields[0].Height : 0.0);
+      Vector2 origin = withTranslation ? new Vector2(-width / 2.0, -height / 2.0) : new Vector2(0.0, 0.0);
       double offset = 0.2;
-      measures.Add(new MeasureDisplayItem(new Vector2(origin.x, origin.y - offset), new Vector2(origin.x + box.Width, origin.y - offset)));
-      measures.Add(new MeasureDisplayItem(new Vector2(origin.x - offset, origin.y), new Vector2(origin.x - offset, origin.y + box.Depth)));
+      measures.Add(new MeasureDisplayItem(new Vector2(origin.x, origin.y - offset), new Vector2(origin.x + width, origin.y - offset)));
+      measures.Add(new MeasureDisplayItem(new Vector2(origin.x - offset, origin.y), new Vector2(origin.x - offset, origin.y + height)));
       if (details && _partsList.Rows.Count > 0)
       {
         double x = origin.x;
         foreach (GridField field in _partsList.Rows[0].GridFields)
         {
-          measures.Add(new MeasureDisplayItem(new Vector2(x, origin.y + box.Depth + offset), new Vector2(x + field.Width, origin.y + box.Depth + offset)));
+          measures.Add(new MeasureDisplayItem(new Vector2(x, origin.y + height + offset), new Vector2(x + field.Width, origin.y + height + offset)));
           x += field.Width;
         }
         double y = origin.y;
         foreach (GridRowBase row in _partsList.Rows)
         {
           double rowHeight = row.GridFields.Count > 0 ? row.GridFields[0].Height : 0.0;
-          measures.Add(new MeasureDisplayItem(new Vector2(origin.x + box.Width + offset, y), new Vector2(origin.x + box.Width + offset, y + rowHeight)));
+          measures.Add(new MeasureDisplayItem(new Vector2(origin.x + width + offset, y), new Vector2(origin.x + width + offset, y + rowHeight)));
           y += rowHeight;
         }
       }

@@ -44,7 +44,6 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
                 m_elementSurfaceProperties.Height = numHeight.Value;
                 m_elementSurfaceProperties.Offset = numOffset.Value;
                 UpdateElementRowsCount(false);
-                ApplyFieldBorders();
             }
             finally
             {
@@ -116,13 +115,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
         }
 
         /// <summary>
-        /// Takes the rows and columns of the element's parts over and builds the parts anew.
+        /// Takes the rows and columns of the element's parts over and builds the parts anew, each with the field borders.
         /// </summary>
         private void UpdateElementRowsCount(bool updateView)
         {
             m_elementSurfaceProperties.RowsCount = Math.Max(1, (int)numRowsCount.Value);
             m_elementSurfaceProperties.ColumnsCount = Math.Max(1, (int)numColumnsCount.Value);
             m_elementSurfaceProperties.CreateParts(true, null);
+            ApplyFieldBorders();
             if (updateView)
             {
                 UpdateUI();
