@@ -61,7 +61,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 		}
 
 		/// <summary>
-		/// Finds the field and the element part at a world point; null where no field holds it.
+		/// Finds the field and the element part at a world point (the field's parts are made where it has none yet); null where no field holds it.
 		/// </summary>
 		internal SurfaceGridElementField FindFieldAt(Vector3 point, out ElementPartField elementPart, out SurfaceGridElementField hitField)
 		{
@@ -79,6 +79,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 						continue;
 					}
 					hitField = field;
+					if (field.ElementFacadeProps.PartsGrid.Rows.Count == 0)
+					{
+						field.ElementFacadeProps.CreateParts(false, null);
+					}
 					BBox2 box = field.MainSurface.GetBBox();
 					Vector2 partPoint = new Vector2(local2.x - box.min.x, local2.y - box.min.y);
 					foreach (GridRowBase partRow in field.ElementFacadeProps.PartsGrid.Rows)

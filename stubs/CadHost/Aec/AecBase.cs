@@ -320,6 +320,32 @@ namespace Cad.CyAEC.Elements
         {
         }
 
+        /// <summary>
+        /// A material dropped on the element (ApplyMaterial): the material under the drop point, as BeforeTextureReplaced
+        /// chooses it, takes on the dropped material (name, colour, texture); its Guid stays, so its holders keep it.
+        /// </summary>
+        public override void UpdateModified(BaseObjectEventArgs eventArgs)
+        {
+            base.UpdateModified(eventArgs);
+            BaseObjectEventDroppedMaterial dropped = eventArgs?.Data as BaseObjectEventDroppedMaterial;
+            if (dropped?.material == null || (eventArgs.Description != BaseObjectEventDescription.ApplyMaterial
+                                              && eventArgs.Description != BaseObjectEventDescription.ApplyMaterialFromVisuMap))
+            {
+                return;
+            }
+            IMaterial replaced = null;
+            BeforeTextureReplaced(ref replaced, dropped.dropPoint);
+            if (replaced != null && replaced != dropped.material)
+            {
+                replaced.Name = dropped.material.Name;
+                replaced.BaseColor = dropped.material.BaseColor;
+                replaced.DiffuseIntensity = dropped.material.DiffuseIntensity;
+                replaced.Transparency = dropped.material.Transparency;
+                replaced.TextureMix = dropped.material.TextureMix;
+                replaced.BaseTexture = dropped.material.BaseTexture;
+            }
+        }
+
         /// <summary>A material is dropped on the element at the point: the element may choose the material that it replaces.</summary>
         public virtual void BeforeTextureReplaced(ref IMaterial oldMaterial, Vector3 hitPosition)
         {

@@ -554,15 +554,13 @@ namespace Cad.CyAEC.Elements
             return null;
         }
 
-        /// <summary>A material dropped on the element replaces the (first) material of the field under the point.</summary>
+        /// <summary>A material dropped on the element replaces the (first) material of the field under the point; off every field, none.</summary>
         protected override void BeforeMaterialReplaced(ref IMaterial oldMaterial, Vector3 hitPosition)
         {
             if (GetFieldAtPosition(hitPosition) is AECGridField field && field.VisualizationMaterials.Count > 0)
             {
                 oldMaterial = field.VisualizationMaterials[0];
-                return;
             }
-            base.BeforeMaterialReplaced(ref oldMaterial, hitPosition);
         }
 
         /// <summary>Builds the element anew; the rows and columns belong to it.</summary>
