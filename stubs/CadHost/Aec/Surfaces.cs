@@ -10,6 +10,7 @@ using Cad.CyGUI.Drawing;
 using Cad.CyMath;
 using Cad.CyMath.Collections;
 using Cad.CyMath.Geo3D;
+using Cad.CyUtil.Configuration;
 using Cad.CyVisu.Public;
 
 namespace Cad.CyAEC.Elements.Surfaces
@@ -213,6 +214,31 @@ namespace Cad.CyAEC.Elements.Surfaces
         public override object Clone()
         {
             return new BaseSurfaceProperties(this);
+        }
+
+        /// <summary>Reads thickness and offset from the settings category; a value it lacks stays.</summary>
+        public override bool ReadDefaults(CyDialogDefaultsEventArgs eventArgs)
+        {
+            CyConfigCategory category = eventArgs?.ConfigCategory;
+            if (category == null)
+            {
+                return false;
+            }
+            thickness = category.GetValue("thickness", thickness);
+            offset = category.GetValue("offset", offset);
+            return true;
+        }
+
+        public override bool WriteDefaults(CyDialogDefaultsEventArgs eventArgs)
+        {
+            CyConfigCategory category = eventArgs?.ConfigCategory;
+            if (category == null)
+            {
+                return false;
+            }
+            category.SetValue("thickness", thickness);
+            category.SetValue("offset", offset);
+            return true;
         }
 
         public override void GetObjectData(SerializationInfo info, StreamingContext context)

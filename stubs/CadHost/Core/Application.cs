@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Cad.CyCore.Collections;
+using Cad.CyGUI.Base;
 using Cad.CyUtil.Configuration;
 
 namespace Cad.CyCore
@@ -114,6 +115,23 @@ namespace Cad.CyCore
             }
 
             return result;
+        }
+
+        // Each registered object reads its defaults from its settings category (the host does it at start).
+        public void ReadDefaults()
+        {
+            foreach (BaseProperties properties in registered)
+            {
+                properties.ReadDefaults(new CyDialogDefaultsEventArgs(GlobalConfig.GetCategory(CyConfigCategoryType.UserData, properties)));
+            }
+        }
+
+        // The object writes its defaults into its settings category, and the settings file is saved
+        // (the host does it when its tool settings dialog closes with OK).
+        public void WriteDefaults(BaseProperties properties)
+        {
+            properties.WriteDefaults(new CyDialogDefaultsEventArgs(GlobalConfig.GetCategory(CyConfigCategoryType.UserData, properties)));
+            GlobalConfig.SaveSettings();
         }
 
         // The registered object of that properties class (by full or short class name), or null.
@@ -330,6 +348,43 @@ namespace Cad.CyCore
         public static CyConfigCategoryCollection Categories
         {
             get { return Root.Categories; }
+        }
+
+        // File of the user's settings (the categories of Root): CadHost.settings.xml beside CadHost.exe,
+        // or the file that the environment variable CADHOST_SETTINGS names.
+        public static string SettingsFile { get; set; } = Environment.GetEnvironmentVariable("CADHOST_SETTINGS")
+            ?? Path.Combine(Path.GetDirectoryName(typeof(GlobalConfig).Assembly.Location), "CadHost.settings.xml");
+
+        // Reads the categories of SettingsFile (where it exists) into Root, in place of those of the same name.
+        public static void LoadSettings()
+        {
+            if (!File.Exists(SettingsFile))
+            {
+                return;
+            }
+
+            foreach (CyConfigCategory category in CyConfigCategory.Load(SettingsFile).Categories)
+            {
+                CyConfigCategory old = Categories[category.ItemName];
+                if (old != null)
+                {
+                    Categories.Remove(old);
+                }
+
+                Categories.Add(category);
+            }
+        }
+
+        public static void SaveSettings()
+        {
+            Root.Save(SettingsFile);
+        }
+
+        // The settings category of an object (its class) of that kind; made where there is none yet.
+        public static CyConfigCategory GetCategory(CyConfigCategoryType type, object owner)
+        {
+            string name = GetCategoryName(type, owner);
+            return Categories[name] ?? Categories.Add(name);
         }
 
         // Name of the settings category of an object (its class) of that kind.

@@ -68,6 +68,8 @@ namespace Cad.Host
                 window.Close();
                 return;
             }
+            GlobalConfig.LoadSettings();
+            Application.BaseProps.ReadDefaults();
             Application.DocManager.NewDocument();
             Console.WriteLine("loaded " + string.Join(", ", host.PlugIns.Select(p => p.Name)));
             new Thread(ReadCommands) { IsBackground = true }.Start();
@@ -210,7 +212,12 @@ namespace Cad.Host
                         break;
                     }
                     Console.WriteLine("settings " + rest);
-                    Console.WriteLine("settings " + rest + ": " + properties.ShowDialog(window));
+                    DialogResult result = properties.ShowDialog(window);
+                    if (result == DialogResult.OK)
+                    {
+                        Application.BaseProps.WriteDefaults(properties);
+                    }
+                    Console.WriteLine("settings " + rest + ": " + result);
                     break;
                 case "drop":
                     Drop(document, rest.Split(' '));
