@@ -137,7 +137,14 @@ namespace Cad.CyAEC.Elements.Surfaces
             thickness = info.GetDouble("thickness");
             offset = info.GetDouble("offset");
             lineProps = (LineProperties)info.GetValue("lineProps", typeof(LineProperties)) ?? new LineProperties();
-            contours = (List<SurfaceContour>)info.GetValue("contours", typeof(List<SurfaceContour>)) ?? new List<SurfaceContour>();
+            foreach (SerializationEntry entry in info)
+            {
+                // Data of old versions (DataVersion 0) has none here: the derived class reads them.
+                if (entry.Name == "contours" && entry.Value is List<SurfaceContour> list)
+                {
+                    contours = list;
+                }
+            }
         }
 
         public double Width

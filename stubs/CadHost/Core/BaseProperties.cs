@@ -46,7 +46,14 @@ namespace Cad.CyCore
             type = (Type)info.GetValue("elementType", typeof(Type));
             subType = info.GetInt32("subType");
             objectName = info.GetString("objectName") ?? string.Empty;
-            dataVersion = info.GetInt32("dataVersion");
+            foreach (SerializationEntry entry in info)
+            {
+                // Data of old versions has none: 0.
+                if (entry.Name == "dataVersion")
+                {
+                    dataVersion = (int)entry.Value;
+                }
+            }
         }
 
         // Raised when the properties were applied to an object (sender: these properties, source: the object).

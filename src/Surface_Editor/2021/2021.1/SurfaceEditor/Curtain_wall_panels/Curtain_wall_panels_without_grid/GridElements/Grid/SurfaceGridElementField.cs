@@ -256,6 +256,26 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
             }
         }
         #endregion
+        #region ISerializable members
+
+        /// <inheritdoc />
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("fieldInfo", this.fieldInfo);
+            info.AddValue("parentGridPart", (int)this.parentGridPart);
+            info.AddValue("elementFacadeProps", this.elementFacadeProps);
+            if (this.parentGridPart == ParentGridPart.Field || this.parentGridPart == ParentGridPart.SubField)
+            {
+                GuidCollList guids = new GuidCollList();
+                foreach (IMaterial material in this.VisualizationMaterials)
+                {
+                    guids.Add(material.GUID);
+                }
+                info.AddValue("MaterialGuids", guids);
+            }
+        }
+        #endregion
         #region Local Materials
 
         internal void ReconstructMaterials()
