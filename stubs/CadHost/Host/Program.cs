@@ -127,7 +127,7 @@ namespace Cad.Host
         private static Form ModalForm()
         {
             return (Form)window.Invoke((Func<Form>)(() =>
-                System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible)));
+                System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None)));
         }
 
         private static void Run(string line)
@@ -238,7 +238,7 @@ namespace Cad.Host
         // Presses OK or Cancel of the open modal dialog, as its buttons would.
         private static void CloseDialog(bool ok)
         {
-            Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+            Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None);
             if (dialog == null)
             {
                 Console.WriteLine("no dialog open");
