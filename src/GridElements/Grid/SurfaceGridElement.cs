@@ -947,7 +947,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			facadeMountingArticle.ArticleName = mountingProfileItem.Name + " (" + profileName + ")";
 			return new FacadePartsListItem(facadeMountingArticle)
 			{
-				Amount = CountProfilePieces(totalLength, facadeMountingArticle.Length)
+				Amount = CountProfilePieces(totalLength, facadeMountingArticle.Length),
+				Contour = new Poly2Ex(),
+				ElementPartsGrid = new ElementPartsGrid()
 			};
 		}
 

@@ -235,7 +235,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                     if (!add)
                     {
                         // if article is not in the list, just add it
-                        result.ItemList.Add(item);
+                        result.ItemList.Add(new FacadePartsListItem(item));
                     }
                 }
             }

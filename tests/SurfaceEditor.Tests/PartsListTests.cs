@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Cad.CyCore;
+using Cad.PlugIns.SurfaceEditor.GridElements.Enums;
+using Cad.PlugIns.SurfaceEditor.GridElements.Grid;
+using Cad.PlugIns.SurfaceEditor.GridElements.PartsList;
+using Cad.PlugIns.SurfaceEditor.GridElements.Plants;
+using Xunit;
+using Application = Cad.CyCore.Application;
+using Plugin = Cad.PlugIns.SurfaceEditor.SurfaceEditor;
+
+namespace SurfaceEditor.Tests
+{
+    public class PartsListTests
+    {
+        [Fact]
+        public void TheInsertedElementShowsInThePanelWithItsModulesAndMountingProfiles()
+        {
+            var host = new HostInProcess();
+            try
+            {
+                Assert.False(host.OnWindow(PanelShown));
+                host.Run(HostInProcess.InsertRaster(0, 4, 3));
+
+                Assert.True(host.OnWindow(PanelShown));
+                Assert.Equal(new[] { "All plants", "Raster area 1" }, host.OnWindow(PanelPlants));
+                // the fields' modules with their row and field indexes, then the profiles the rows and columns need
+                Assert.Equal(Enumerable.Range(0, 12).Select(i => $"1 pcs Default element 1 x 1 ({i / 4},{i % 4})")
+                             .Concat(new[] { "6 pcs Horizontal rail 40 (Horizontal profiles) 3 x 0.04 (-1,-1)",
+                                             "5 pcs Vertical rail 60 (Vertical profiles) 3 x 0.06 (-1,-1)" }),
+                             host.OnWindow(PanelRows));
+            }
+            finally
+            {
+                host.Quit();
+            }
+        }
+
+        private static bool PanelShown() => Application.MDIParent.ToolboxItems.Single(i => i.Control == Plugin.partsListControl).Visible;
+
+        private static string[] PanelPlants() =>
+            HostInProcess.Find<ComboBox>(Plugin.partsListControl).Items.Cast<PlantListItem>().Select(p => p.Name).ToArray();
+
+        private static string[] PanelRows() =>
+            HostInProcess.Find<DataGridView>(Plugin.partsListControl).Rows.Cast<DataGridViewRow>()
+                .Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value)) + " ("
+                             + ((FacadePartsListItem)r.DataBoundItem).IndexX + "," + ((FacadePartsListItem)r.DataBoundItem).IndexY + ")").ToArray();
+
+        [Fact]
+        public void AllPlantsSumsEqualPartsAndKeepsDifferentOnesApart()
+        {
+            var host = new HostInProcess();
+            try
+            {
+                host.Run(HostInProcess.InsertRaster(0, 4, 3).Concat(HostInProcess.InsertRaster(10, 4, 2)).ToArray());
+                string[] sum = host.OnWindow(() => Plugin.partsListControl.PartsListManager.GetPartsListFor(Guid.Empty).ItemList
+                    .Select(i => i.Amount + " " + i.ArticleName).ToArray());
+                // fields 1 x 1 of the rows both elements have: 2 each; the 4 x 3 element's third row: 1 each
+                Assert.Equal(Enumerable.Repeat("2 Default element", 8).Concat(Enumerable.Repeat("1 Default element", 4))
+                             .Concat(new[] { "10 Horizontal rail 40 (Horizontal profiles)", "9 Vertical rail 60 (Vertical profiles)" }), sum);
+                // the element's own list, which the report writes, keeps its amounts: 12 fields, 6 + 5 profiles
+                Assert.Equal(23, host.OnWindow(FirstElementsAmounts));
+            }
+            finally
+            {
+                host.Quit();
+            }
+        }
+
+        private static int FirstElementsAmounts() =>
+            Application.ActiveDocument.Objects.OfType<SurfaceGridElement>().First().PartsListProps.PartsList.ItemList.Sum(i => i.Amount);
+
+        [Fact]
+        public void ProfilePiecesCoverTheLengthWithAPieceForTheRemainder()
+        {
+            MethodInfo count = typeof(SurfaceGridElement).GetMethod("CountProfilePieces", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal(4, count.Invoke(null, new object[] { 12.0, 3.0 }));
+            Assert.Equal(6, count.Invoke(null, new object[] { 16.0, 3.0 }));
+        }
+
+        [Fact]
+        public void MountingSystemsAreReadFromTheFacadeConfiguration()
+        {
+            GlobalConfig.DataPath = Path.Combine(CadHostRun.Dir, "Data");
+            typeof(Plugin).GetField("mountingSystems", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+            BaseMountingSystem system = Plugin.MountingSystems.Single();
+            Assert.Equal("Rail system 40/60", system.Name);
+            Assert.Equal(("1001", "RailH40.profile", MountingDirection.Horizontal), system.ProfilesH.Select(p => (p.Identifier, p.ItemFile, p.MountingDirection)).Single());
+            Assert.Equal(("1002", 0.06), system.ProfilesV.Select(p => (p.Identifier, p.Offset.z)).Single());
+            Assert.Equal(new[] { "1001", "1002" }, system.SingleProfiles.Select(p => p.Identifier));
+        }
+
+        [Fact]
+        public void ArticleRowsWithAnEmptyFirstCellAreSkipped()
+        {
+            var articles = new List<FacadeMountingArticle>();
+            typeof(PartsListManager).GetMethod("AddNotDBArticlesFromFile", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { articles, Path.Combine(CadHostRun.Dir, "Data", "Articles.csv") });
+
+            Assert.Equal(new[] { ("1001", "Horizontal rail 40", 3.0), ("1002", "Vertical rail 60", 3.0) },
+                         articles.Select(a => (a.ArticleNumber, a.ArticleName, a.Length)));
+        }
+    }
+}
