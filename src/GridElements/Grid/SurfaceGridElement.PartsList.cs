@@ -24,6 +24,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			{
 				return;
 			}
+			props.PartsList.Name = Name;
+			props.PartsList.Columns.Clear();
+			props.PartsList.Columns.AddRange(PartsListManager.PrepareDataGridViewCoumm());
 			props.PartsList.ItemList.Clear();
 			foreach (BaseGridRowElement row in base.Rows)
 			{

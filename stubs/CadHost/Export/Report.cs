@@ -271,7 +271,8 @@ namespace Cad.CyCore.Export
         }
     }
 
-    // Asks for the file to save to: the file name is typed in (it starts with InitialFile).
+    // Asks for the file to save to: the file name is typed in (it starts with InitialFile); a name without a folder
+    // is in the file type's first default folder, the one the dialog opens in.
     public partial class CySaveFileDialog : Form
     {
         private readonly TextBox fileBox = new TextBox();
@@ -308,6 +309,17 @@ namespace Cad.CyCore.Export
             set { fileBox.Text = value ?? string.Empty; }
         }
 
-        public string ChosenFile => fileBox.Text;
+        public string ChosenFile
+        {
+            get
+            {
+                List<IOPath> folders = IOManager.IORegistry[FileType].DefaultPaths;
+                if (fileBox.Text.Length == 0 || Path.IsPathRooted(fileBox.Text) || folders.Count == 0)
+                {
+                    return fileBox.Text;
+                }
+                return Path.Combine(folders[0].Path, fileBox.Text);
+            }
+        }
     }
 }

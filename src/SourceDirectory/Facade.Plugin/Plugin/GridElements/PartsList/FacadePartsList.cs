@@ -20,7 +20,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         /// <summary>
         /// Constructor
         /// </summary>
-        public FacadePartsList(BasePartsList baseList)
+        public FacadePartsList(BasePartsList baseList) : base(baseList)
         {
             _itemList = baseList.ItemList.Cast<FacadePartsListItem>().ToList();
         }

@@ -1,0 +1,61 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SurfaceEditor.Tests
+{
+    public class ReportTests
+    {
+        // The save dialog proposes Ausgabe.txt, which lands in the host's report folder.
+        private static readonly string ReportFile = Path.Combine(CadHostRun.Dir, "Reports", "Ausgabe.txt");
+
+        [Fact]
+        public void TheMenuWritesTheCheckedPlantsPartsListToTheChosenFile()
+        {
+            File.Delete(ReportFile);
+            string output = CadHostRun.Run(new[] { "menu Raster elements" }
+                .Concat(HostInProcess.InsertRaster(0, 4, 3)).Concat(new[] { "menu Raster elements", "ok", "ok" }).ToArray());
+
+            // without a raster element the menu does nothing; with one: the plants dialog, then the save dialog
+            Assert.Contains("menu Raster elements\ntool Surface editor/Raster/Rectangle", output);
+            Assert.Contains("menu Raster elements\nok: Parts list report\nok: Save Report", output);
+            Assert.Equal(new[] { "Raster area 1" }.Concat(Enumerable.Repeat("1\tpcs\tDefault element\t1 x 1", 12))
+                         .Concat(new[] { "6\tpcs\tHorizontal rail 40 (Horizontal profiles)\t3 x 0.04",
+                                         "5\tpcs\tVertical rail 60 (Vertical profiles)\t3 x 0.06" }),
+                         File.ReadAllLines(ReportFile).SkipWhile(l => l != "Raster area 1").TakeWhile(l => l.Length > 0));
+        }
+
+        [Fact]
+        public void APlantUncheckedInTheDialogIsLeftOut()
+        {
+            File.Delete(ReportFile);
+            var host = new HostInProcess();
+            try
+            {
+                host.Run(HostInProcess.InsertRaster(0, 4, 3).Concat(HostInProcess.InsertRaster(10, 4, 2)).ToArray());
+                host.Run("menu Raster elements");
+                Assert.Equal(new[] { "Raster area 1", "Raster area 2" }, host.OnWindow(UncheckTheSecondPlant));
+                host.Run("ok", "ok");
+            }
+            finally
+            {
+                host.Quit();
+            }
+
+            string[] lines = File.ReadAllLines(ReportFile);
+            Assert.Contains("Raster area 1", lines);
+            Assert.DoesNotContain("Raster area 2", lines);
+            Assert.Equal(14, lines.SkipWhile(l => l != "Raster area 1").Skip(1).TakeWhile(l => l.Length > 0).Count());
+            Assert.DoesNotContain(lines, l => l.StartsWith("4\t"));
+        }
+
+        // A click on the second plant's check box in the dialog's tree; returns the plants the tree lists.
+        private static string[] UncheckTheSecondPlant()
+        {
+            TreeView plants = HostInProcess.Find<TreeView>(HostInProcess.Dialog);
+            plants.Nodes[1].Checked = false;
+            return plants.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+        }
+    }
+}
