@@ -258,7 +258,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
             SurfaceGridElement element = Parent as SurfaceGridElement;
             if (element == null || element.Contours.Count == 0 || (!createFields && element.Rows.Count > 0))
                 return;
-            Matrix4 toPlane = element.Contours[0].GetPolygonPlane().CreateInverseMatrix();
+            Matrix4 toPlane = element.Transformation.Matrix.Inverse();
             Poly3Ex local = new Poly3Ex(element.Contours[0]);
             local.Transform(toPlane);
             BBox3 box = local.GetBBox();
