@@ -74,7 +74,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
             get { return _element; }
         }
 
-        public override BasePropertiesCollList Properties => _props;
+        public override BasePropertiesCollList Properties => _element != null ? _element.Properties : _props;
 
         #endregion
 
