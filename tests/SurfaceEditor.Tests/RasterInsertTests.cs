@@ -1,0 +1,33 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace SurfaceEditor.Tests
+{
+    public class RasterInsertTests
+    {
+        private const string Surface = "tool Surface editor/3D areas/Rectangle|point 0 0 0|point 0 0 0|point 4 3 0|ok";
+
+        // Each raster tool: cancel in the element's dialog inserts nothing; ok inserts the element, divided into
+        // the 1 m fields of the default grid settings (a remainder field where 1 m does not fit), with its row
+        // and column elements.
+        [Theory]
+        [InlineData("", "Rectangle|point 0 0 0|point 0 0 0|point 4 3 0|point 2 1 0",
+                    "area=12 bbox=(0 0 0)..(4 3 0) rows=3 columns=4 fields=12")]
+        [InlineData("", "Polygon|point 0 0 5|point 0 0 5|point 0 2.5 5|point 4.5 2.5 5|point 4.5 0 5|key Return|point 1 1 5",
+                    "area=11.25 bbox=(0 0 5)..(4.5 2.5 5) rows=3 columns=5 fields=15")]
+        [InlineData(Surface, "Planes|point 1 1 0|point 2 1 0", "area=12 bbox=(0 0 0)..(4 3 0) rows=3 columns=4 fields=12")]
+        [InlineData(Surface, "Front plane|point 1 1 0|point 2 1 0", "area=12 bbox=(0 0 0)..(4 3 0) rows=3 columns=4 fields=12")]
+        public void RasterToolInsertsTheElementOnOk(string setup, string tool, string expected)
+        {
+            string[] insert = ("tool Surface editor/Raster/" + tool).Split('|');
+            string[] output = CadHostRun.Run(setup.Split('|').Concat(insert).Concat(new[] { "cancel" })
+                                                  .Concat(insert).Concat(new[] { "ok", "objects" }).ToArray()).Split('\n');
+
+            Assert.EndsWith(expected, Assert.Single(output, l => l.StartsWith("SurfaceGridElement ")).Trim());
+            Match grid = Regex.Match(expected, @"rows=(\d+) columns=(\d+)");
+            Assert.Equal(grid.Groups[1].Value, output.Count(l => l.Trim() == "SurfaceGridRowElement").ToString());
+            Assert.Equal(grid.Groups[2].Value, output.Count(l => l.Trim() == "SurfaceGridColumnElement").ToString());
+        }
+    }
+}
