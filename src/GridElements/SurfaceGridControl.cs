@@ -121,10 +121,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements
                 return;
             }
             _Props.ObjectName = this.txtPlantName.Text;
-            _Props.ElementWidth = this.numElementWidth.Value;
-            _Props.ElementHeight = this.numElementHeight.Value;
             _Props.ElementDistanceX = this.numElementDistanceX.Value;
             _Props.ElementDistanceY = this.numElementDistanceY.Value;
+            _Props.ElementWidth = this.numElementWidth.Value;
+            _Props.ElementHeight = this.numElementHeight.Value;
             _Props.DistanceLeft = this.numDistanceLeft.Value;
             _Props.DistanceRight = this.numDistanceRight.Value;
             _Props.DistanceTop = this.numDistanceTop.Value;

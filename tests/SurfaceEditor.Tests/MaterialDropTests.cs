@@ -35,9 +35,9 @@ namespace SurfaceEditor.Tests
         {
             SurfaceGridElement element = InProcess.NewRasterElement();
 
-            InProcess.Drop(element, new Vector3(1.5, 0.5, 0.0));
+            InProcess.Drop(element, new Vector3(3.0, 1.0, 0.0));
 
-            SurfaceGridElementField field = element.FindFieldAt(new Vector3(1.5, 0.5, 0.0), out ElementPartField part, out _);
+            SurfaceGridElementField field = element.FindFieldAt(new Vector3(3.0, 1.0, 0.0), out ElementPartField part, out _);
             Assert.Equal(1, field.IndexY);
             IMaterial material = field.ElementFacadeProps.Materials[part.MaterialId].VisuMaterial;
             Assert.Equal("Brick", material.Name);

@@ -29,9 +29,9 @@ namespace SurfaceEditor.Tests
                 Assert.True(host.OnWindow(PanelShown));
                 Assert.Equal(new[] { "All plants", "Raster area 1" }, host.OnWindow(PanelPlants));
                 // the fields' modules with their row and field indexes, then the profiles the rows and columns need
-                Assert.Equal(Enumerable.Range(0, 12).Select(i => $"1 pcs Default element 1 x 1 ({i / 4},{i % 4})")
-                             .Concat(new[] { "6 pcs Horizontal rail 40 (Horizontal profiles) 3 x 0.04 (-1,-1)",
-                                             "5 pcs Vertical rail 60 (Vertical profiles) 3 x 0.06 (-1,-1)" }),
+                Assert.Equal(new[] { "1 pcs Default element 2 x 3 (0,0)", "1 pcs Default element 2 x 3 (0,1)",
+                                     "3 pcs Horizontal rail 40 (Horizontal profiles) 3 x 0.04 (-1,-1)",
+                                     "3 pcs Vertical rail 60 (Vertical profiles) 3 x 0.06 (-1,-1)" },
                              host.OnWindow(PanelRows));
             }
             finally
@@ -56,14 +56,14 @@ namespace SurfaceEditor.Tests
             var host = new HostInProcess();
             try
             {
-                host.Run(HostInProcess.InsertRaster(0, 4, 3).Concat(HostInProcess.InsertRaster(10, 4, 2)).ToArray());
+                host.Run(HostInProcess.InsertRaster(0, 4, 3).Concat(HostInProcess.InsertRaster(10, 2, 3)).ToArray());
                 string[] sum = host.OnWindow(() => Plugin.partsListControl.PartsListManager.GetPartsListFor(Guid.Empty).ItemList
                     .Select(i => i.Amount + " " + i.ArticleName).ToArray());
-                // fields 1 x 1 of the rows both elements have: 2 each; the 4 x 3 element's third row: 1 each
-                Assert.Equal(Enumerable.Repeat("2 Default element", 8).Concat(Enumerable.Repeat("1 Default element", 4))
-                             .Concat(new[] { "10 Horizontal rail 40 (Horizontal profiles)", "9 Vertical rail 60 (Vertical profiles)" }), sum);
-                // the element's own list, which the report writes, keeps its amounts: 12 fields, 6 + 5 profiles
-                Assert.Equal(23, host.OnWindow(FirstElementsAmounts));
+                // the first field, which both elements have: 2; the 4 x 3 element's second field: 1
+                Assert.Equal(new[] { "2 Default element", "1 Default element",
+                                     "5 Horizontal rail 40 (Horizontal profiles)", "5 Vertical rail 60 (Vertical profiles)" }, sum);
+                // the element's own list, which the report writes, keeps its amounts: 2 fields, 3 + 3 profiles
+                Assert.Equal(8, host.OnWindow(FirstElementsAmounts));
             }
             finally
             {

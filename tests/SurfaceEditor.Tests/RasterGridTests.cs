@@ -22,7 +22,7 @@ namespace SurfaceEditor.Tests
     /// <summary>Issue 4: the grid division of a raster element and its grid options while inserting.</summary>
     public class RasterGridTests
     {
-        // A raster element over the polygon (x y pairs at z = 0), with the default grid settings (1 m fields), in a document.
+        // A raster element over the polygon (x y pairs at z = 0), with 1 m fields, in a document.
         internal static SurfaceGridElement InsertRaster(params double[] xy)
         {
             GlobalConfig.DataPath = System.IO.Path.Combine(CadHostRun.Dir, "Data"); // as the host sets it
@@ -32,7 +32,7 @@ namespace SurfaceEditor.Tests
                 contour.Points.Add(new Vector3(xy[i], xy[i + 1], 0));
             var props = new BasePropertiesCollList
             {
-                new SurfaceGridElementProperties(),
+                new SurfaceGridElementProperties { Width = 1, Height = 1 },
                 new GridElementProperties(new ElementSurfaceProperties(typeof(SurfaceGridElement), 0, ElementSurfaceProperties.ElementUsage.OnElement)),
                 new FacadePartsListProperties(typeof(SurfaceGridElement), 0)
             };
@@ -77,8 +77,8 @@ namespace SurfaceEditor.Tests
             AppDomain domain = AppDomain.CreateDomain("host", null, new AppDomainSetup { ApplicationBase = CadHostRun.Dir });
             try
             {
-                domain.DoCallBack(HostSide.InsertWithElementWidth2);
-                Assert.Equal("preview 3 x 2, inserted 3 x 2", domain.GetData("result"));
+                domain.DoCallBack(HostSide.InsertWithElementWidth1);
+                Assert.Equal("preview 1 x 4, inserted 1 x 4", domain.GetData("result"));
             }
             finally
             {
@@ -89,7 +89,7 @@ namespace SurfaceEditor.Tests
         // Runs in a domain of its own, loaded as the host loads the plug-in, and drives the tools as the host does.
         private static class HostSide
         {
-            public static void InsertWithElementWidth2()
+            public static void InsertWithElementWidth1()
             {
                 GlobalConfig.DataPath = System.IO.Path.Combine(CadHostRun.Dir, "Data");
                 var host = new PlugInHost();
@@ -100,7 +100,7 @@ namespace SurfaceEditor.Tests
                     document.ToolStack.Click(point, new SnapInfo());
                 var tool = (ToolInsertGridElement)document.ToolStack.ActiveTool;
                 var options = (GridOptionsControl)tool.OptionsControl;
-                ((NumericEditor)options.GridControl.Controls.Find("numElementWidth", true).Single()).Value = 2;
+                ((NumericEditor)options.GridControl.Controls.Find("numElementWidth", true).Single()).Value = 1;
                 var preview = (SurfaceGridElement)tool.GridElement;
                 string result = "preview " + preview.Rows.Count + " x " + preview.Columns.Count;
 

@@ -9,15 +9,15 @@ namespace SurfaceEditor.Tests
         private const string Surface = "tool Surface editor/3D areas/Rectangle|point 0 0 0|point 0 0 0|point 4 3 0|ok";
 
         // Each raster tool: cancel in the element's dialog inserts nothing; ok inserts the element, divided into
-        // the 1 m fields of the default grid settings (a remainder field where 1 m does not fit), with its row
-        // and column elements.
+        // the 2 m × 3 m fields of the default grid settings (columns 2 m wide, rows of the story's height; a
+        // remainder field where they do not fit), with its row and column elements.
         [Theory]
         [InlineData("", "Rectangle|point 0 0 0|point 0 0 0|point 4 3 0|point 2 1 0",
-                    "area=12 bbox=(0 0 0)..(4 3 0) rows=3 columns=4 fields=12")]
+                    "area=12 bbox=(0 0 0)..(4 3 0) rows=1 columns=2 fields=2")]
         [InlineData("", "Polygon|point 0 0 5|point 0 0 5|point 0 2.5 5|point 4.5 2.5 5|point 4.5 0 5|key Return|point 1 1 5",
-                    "area=11.25 bbox=(0 0 5)..(4.5 2.5 5) rows=3 columns=5 fields=15")]
-        [InlineData(Surface, "Planes|point 1 1 0|point 2 1 0", "area=12 bbox=(0 0 0)..(4 3 0) rows=3 columns=4 fields=12")]
-        [InlineData(Surface, "Front plane|point 1 1 0|point 2 1 0", "area=12 bbox=(0 0 0)..(4 3 0) rows=3 columns=4 fields=12")]
+                    "area=11.25 bbox=(0 0 5)..(4.5 2.5 5) rows=1 columns=3 fields=3")]
+        [InlineData(Surface, "Planes|point 1 1 0|point 2 1 0", "area=12 bbox=(0 0 0)..(4 3 0) rows=1 columns=2 fields=2")]
+        [InlineData(Surface, "Front plane|point 1 1 0|point 2 1 0", "area=12 bbox=(0 0 0)..(4 3 0) rows=1 columns=2 fields=2")]
         public void RasterToolInsertsTheElementOnOk(string setup, string tool, string expected)
         {
             string[] insert = ("tool Surface editor/Raster/" + tool).Split('|');

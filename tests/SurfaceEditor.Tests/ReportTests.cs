@@ -20,9 +20,7 @@ namespace SurfaceEditor.Tests
             // without a raster element the menu does nothing; with one: the plants dialog, then the save dialog
             Assert.Contains("menu Raster elements\ntool Surface editor/Raster/Rectangle", output);
             Assert.Contains("menu Raster elements\nok: Parts list report\nok: Save Report", output);
-            Assert.Equal(new[] { "Raster area 1" }.Concat(Enumerable.Repeat("1\tpcs\tDefault element\t1 x 1", 12))
-                         .Concat(new[] { "6\tpcs\tHorizontal rail 40 (Horizontal profiles)\t3 x 0.04",
-                                         "5\tpcs\tVertical rail 60 (Vertical profiles)\t3 x 0.06" }),
+            Assert.Equal(FirstPlantLines,
                          File.ReadAllLines(ReportFile).SkipWhile(l => l != "Raster area 1").TakeWhile(l => l.Length > 0));
         }
 
@@ -46,9 +44,15 @@ namespace SurfaceEditor.Tests
             string[] lines = File.ReadAllLines(ReportFile);
             Assert.Contains("Raster area 1", lines);
             Assert.DoesNotContain("Raster area 2", lines);
-            Assert.Equal(14, lines.SkipWhile(l => l != "Raster area 1").Skip(1).TakeWhile(l => l.Length > 0).Count());
-            Assert.DoesNotContain(lines, l => l.StartsWith("4\t"));
+            Assert.Equal(FirstPlantLines, lines.SkipWhile(l => l != "Raster area 1").TakeWhile(l => l.Length > 0));
         }
+
+        // The 4 x 3 element's list: its two fields, then the profiles its rows and columns need.
+        private static readonly string[] FirstPlantLines =
+        {
+            "Raster area 1", "1\tpcs\tDefault element\t2 x 3", "1\tpcs\tDefault element\t2 x 3",
+            "3\tpcs\tHorizontal rail 40 (Horizontal profiles)\t3 x 0.04", "3\tpcs\tVertical rail 60 (Vertical profiles)\t3 x 0.06"
+        };
 
         // A click on the second plant's check box in the dialog's tree; returns the plants the tree lists.
         private static string[] UncheckTheSecondPlant()

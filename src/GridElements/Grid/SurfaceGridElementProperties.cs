@@ -22,8 +22,6 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
     {
         #region Private Variables
 
-        private double _elementWidth = 1.0;
-        private double _elementHeight = 1.0;
         private double _elementDepth = 0.05;
         private double _elementDistanceX;
         private double _elementDistanceY;
@@ -63,8 +61,6 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
         public SurfaceGridElementProperties(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            _elementWidth = info.GetDouble("elementWidth");
-            _elementHeight = info.GetDouble("elementHeight");
             _elementDepth = info.GetDouble("elementDepth");
             _elementDistanceX = info.GetDouble("elementDistanceX");
             _elementDistanceY = info.GetDouble("elementDistanceY");
@@ -88,9 +84,15 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 
         #region Properties
 
-        public double ElementWidth { get { return _elementWidth; } set { _elementWidth = value; } }
+        /// <summary>
+        /// Width of an element: the width of a column (Width) less the distance between the elements.
+        /// </summary>
+        public double ElementWidth { get { return Width - _elementDistanceX; } set { Width = value + _elementDistanceX; } }
 
-        public double ElementHeight { get { return _elementHeight; } set { _elementHeight = value; } }
+        /// <summary>
+        /// Height of an element: the height of a row (Height) less the distance between the elements.
+        /// </summary>
+        public double ElementHeight { get { return Height - _elementDistanceY; } set { Height = value + _elementDistanceY; } }
 
         public double ElementDepth { get { return _elementDepth; } set { _elementDepth = value; } }
 
@@ -148,8 +150,6 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 
         private void CloneValuesTo(SurfaceGridElementProperties destination)
         {
-            destination._elementWidth = _elementWidth;
-            destination._elementHeight = _elementHeight;
             destination._elementDepth = _elementDepth;
             destination._elementDistanceX = _elementDistanceX;
             destination._elementDistanceY = _elementDistanceY;
@@ -177,8 +177,6 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);
-            info.AddValue("elementWidth", _elementWidth);
-            info.AddValue("elementHeight", _elementHeight);
             info.AddValue("elementDepth", _elementDepth);
             info.AddValue("elementDistanceX", _elementDistanceX);
             info.AddValue("elementDistanceY", _elementDistanceY);
@@ -262,10 +260,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
             Poly3Ex local = new Poly3Ex(element.Contours[0]);
             local.Transform(toPlane);
             BBox3 box = local.GetBBox();
-            Width = box.Width;
-            Height = box.Depth;
-            List<double[]> columns = DivideLength(box.Width, _distanceLeft, _distanceRight, _elementWidth, _elementDistanceX, _alignmentX, _wholeElementsOnly);
-            List<double[]> rows = DivideLength(box.Depth, _distanceBottom, _distanceTop, _elementHeight, _elementDistanceY, _alignmentY, _wholeElementsOnly);
+            List<double[]> columns = DivideLength(box.Width, _distanceLeft, _distanceRight, ElementWidth, _elementDistanceX, _alignmentX, _wholeElementsOnly);
+            List<double[]> rows = DivideLength(box.Depth, _distanceBottom, _distanceTop, ElementHeight, _elementDistanceY, _alignmentY, _wholeElementsOnly);
             GridElementProperties fieldProps = element.ElementSurfaceProps as GridElementProperties;
             element.Rows.Clear();
             element.Columns.Clear();
