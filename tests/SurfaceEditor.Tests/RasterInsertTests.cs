@@ -24,7 +24,7 @@ namespace SurfaceEditor.Tests
             string[] output = CadHostRun.Run(setup.Split('|').Concat(insert).Concat(new[] { "cancel" })
                                                   .Concat(insert).Concat(new[] { "ok", "objects" }).ToArray()).Split('\n');
 
-            Assert.EndsWith(expected, Assert.Single(output, l => l.StartsWith("SurfaceGridElement ")).Trim());
+            Assert.Contains(expected, Assert.Single(output, l => l.StartsWith("SurfaceGridElement ")));
             Match grid = Regex.Match(expected, @"rows=(\d+) columns=(\d+)");
             Assert.Equal(grid.Groups[1].Value, output.Count(l => l.Trim() == "SurfaceGridRowElement").ToString());
             Assert.Equal(grid.Groups[2].Value, output.Count(l => l.Trim() == "SurfaceGridColumnElement").ToString());

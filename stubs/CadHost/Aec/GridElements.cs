@@ -160,7 +160,6 @@ namespace Cad.CyAEC.Elements.Grids
     [Serializable]
     public partial class AECGridField : GridField
     {
-        [NonSerialized]
         protected MaterialList visualizationMaterials = new MaterialList();
 
         public AECGridField(double width, double height, Vector3 fieldCenter, double[] distanceX, double[] distanceY, int indexX, int indexY)
@@ -174,9 +173,16 @@ namespace Cad.CyAEC.Elements.Grids
 
         protected AECGridField(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+            visualizationMaterials = (MaterialList)info.GetValue("visualizationMaterials", typeof(MaterialList));
         }
 
         public MaterialList VisualizationMaterials => visualizationMaterials ?? new MaterialList();
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("visualizationMaterials", visualizationMaterials);
+        }
 
         public override object Clone()
         {

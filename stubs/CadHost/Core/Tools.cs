@@ -469,13 +469,26 @@ namespace Cad.CyCore.Tools
 
         public RectType RectangleType { get; }
 
+        // A second corner that spans no area with the first is not taken: the tool waits for another.
+        protected override Result TransferPoint(Vector3 point)
+        {
+            var planeConstraint = ToolConstraintStack.Top as ToolConstraintPlane;
+            if (Points.Count == 1 && !Poly3.CreateShapeRectangular(Points[0], point, planeConstraint?.Plane?.Normal ?? new Vector3(0, 0, 1)).IsValid)
+            {
+                return Result.Updated;
+            }
+
+            return base.TransferPoint(point);
+        }
+
         protected override void CreateDefaultCursor(bool withFaces)
         {
             cursor = new Cad.CyCore.Cursors.CursorRectangle(this, withFaces);
         }
     }
 
-    // A polygon, point by point: it ends when a point is clicked on its first point, with Return, or "done".
+    // A polygon, point by point: it ends when a point is clicked on its first point, with Return, or "done",
+    // once its points span an area; until then it waits for points.
     public partial class ToolPolygon : Tool
     {
         public enum PolyType
@@ -514,8 +527,13 @@ namespace Cad.CyCore.Tools
 
         protected override Result TransferPoint(Vector3 point)
         {
-            if (poly.Points.Count >= 3 && (point - poly.Points[0]).Length < 1e-6)
+            if (poly.Points.Count > 0 && (point - poly.Points[0]).Length < 1e-6)
             {
+                if (!poly.IsValid)
+                {
+                    return Result.Updated;
+                }
+
                 poly.Closed = Type == PolyType.Surface;
                 return Result.Finished;
             }
@@ -534,10 +552,23 @@ namespace Cad.CyCore.Tools
             Result result = base.OnKeyDown(sender, e, viewMap);
             if (result == Result.Finished)
             {
+                if (!poly.IsValid)
+                {
+                    return Result.Updated;
+                }
+
                 poly.Closed = Type == PolyType.Surface;
             }
 
             return result;
+        }
+
+        public override void Menu_DoneClick(object sender, EventArgs e)
+        {
+            if (poly.IsValid)
+            {
+                base.Menu_DoneClick(sender, e);
+            }
         }
 
         public override Result Finish(bool aborted)

@@ -10,8 +10,10 @@ using System.Threading;
 using System.Windows.Forms;
 using Cad.CyAEC;
 using Cad.CyAEC.Elements;
+using Cad.CyAEC.Elements.Grids;
 using Cad.CyAEC.Elements.Surfaces;
 using Cad.CyCore;
+using Cad.CyCore.Grids;
 using Cad.CyAEC.Materials;
 using Cad.CyCore.PlugIn;
 using Cad.CyCore.Tools;
@@ -46,6 +48,9 @@ namespace Cad.Host
                 return File.Exists(file) ? Assembly.LoadFrom(file) : null;
             };
             System.Windows.Forms.Application.EnableVisualStyles();
+            // An exception on the window's thread (a dialog, the panel, a tool) is printed as a command's is.
+            System.Windows.Forms.Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            System.Windows.Forms.Application.ThreadException += (sender, e) => PrintError(e.Exception);
             window = new MainWindow();
             Application.MDIParent = window;
             window.Shown += (sender, e) => Start(plugInFile, plugInDir);
@@ -103,7 +108,7 @@ namespace Cad.Host
                     }
                     catch (Exception e)
                     {
-                        Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+                        PrintError(e);
                     }
                     finally
                     {
@@ -122,6 +127,11 @@ namespace Cad.Host
             }
             WaitHandle.WaitAll(pending.Count > 0 ? pending.ToArray() : new WaitHandle[] { new ManualResetEvent(true) }, 2000);
             window.BeginInvoke((Action)(() => window.Close()));
+        }
+
+        private static void PrintError(Exception e)
+        {
+            Console.WriteLine("error: " + (e.InnerException ?? e).Message);
         }
 
         private static Form ModalForm()
@@ -173,8 +183,10 @@ namespace Cad.Host
                     break;
                 case "move":
                     Vector3 moved = ParsePoint(rest);
+                    Tool moving = document.ToolStack.ActiveTool;
                     document.ToolStack.MouseMove(moved);
                     Console.WriteLine("move " + Format(moved) + "; status: " + Application.StatusbarText);
+                    PrintCursor(document, moving);
                     break;
                 case "key":
                     Console.WriteLine("key " + rest);
@@ -233,6 +245,35 @@ namespace Cad.Host
             Tool active = Application.ActiveDocument.ToolStack.ActiveTool;
             Console.WriteLine("active tool: " + (active == null ? "none" : active.GetType().Name)
                               + "; status: " + Application.StatusbarText);
+        }
+
+        // The box of what the tool's cursor drew beside its crosswire; nothing where it drew nothing else.
+        private static void PrintCursor(Document document, Tool tool)
+        {
+            var viewMap = document.ActiveView?.ViewMap as ViewMap3D;
+            if (tool == null || viewMap == null)
+            {
+                return;
+            }
+            List<Vector3> drawn = viewMap.VisuObjects.SelectMany(v => Drawn(v, tool.CurrentPoint)).ToList();
+            if (drawn.Count > 0)
+            {
+                BBox3 box = BBox3.FromPoints(drawn);
+                Console.WriteLine("cursor: " + Format(box.min) + ".." + Format(box.max));
+            }
+        }
+
+        // The points of the lines and faces drawn, less the crosswire's lines (length 2 CrosswireSize, centred on it).
+        private static IEnumerable<Vector3> Drawn(VisuObject3D visuObject, Vector3 crosswire)
+        {
+            IEnumerable<Vector3> points = visuObject.Lines3D
+                .Where(l => ((l.p1 + l.p2) / 2.0 - crosswire).Length > 1E-09 || Math.Abs(l.Length - 2 * Cad.CyCore.Cursors.Cursor.CrosswireSize) > 1E-09)
+                .SelectMany(l => new[] { l.p1, l.p2 });
+            if (visuObject is VisuFaces3D faces)
+            {
+                points = points.Concat(faces.Vertices);
+            }
+            return points.Concat(visuObject.Children.SelectMany(c => Drawn(c, crosswire)));
         }
 
         // Presses OK or Cancel of the open modal dialog, as its buttons would.
@@ -324,8 +365,9 @@ namespace Cad.Host
             BaseGridElement grid = surface as BaseGridElement;
             if (grid != null)
             {
-                return text + " rows=" + grid.Rows.Count + " columns=" + grid.Columns.Count
-                       + " fields=" + grid.Rows.Sum(r => r.Fields.GridFields.Count);
+                List<GridField> fields = grid.Rows.SelectMany(r => r.Fields.GridFields).ToList();
+                return text + " rows=" + grid.Rows.Count + " columns=" + grid.Columns.Count + " fields=" + fields.Count
+                       + " materials=" + string.Join(",", fields.Select(f => (f as AECGridField)?.VisualizationMaterials.FirstOrDefault()?.Name));
             }
             return text + " width=" + Format(surface.Props.Width) + " height=" + Format(surface.Props.Height)
                    + " thickness=" + Format(surface.Props.Thickness);
