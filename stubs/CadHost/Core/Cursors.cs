@@ -67,9 +67,7 @@ namespace Cad.CyCore.Cursors
         // The rectangle from the tool's first point to the point, in the plane of the tool's constraint (else normal +Z).
         protected void DrawRectangle3D(Vector3 point)
         {
-            var planeConstraint = tool?.ToolConstraintStack.Top as ToolConstraintPlane;
-            Vector3 normal = planeConstraint?.Plane?.Normal;
-            DrawRectangle3D(point, normal ?? new Vector3(0, 0, 1));
+            DrawRectangle3D(point, tool?.PlaneNormal);
         }
 
         protected void DrawRectangle3D(Vector3 point, Vector3 normal)

@@ -216,6 +216,12 @@ namespace Cad.CyCore.Tools
             return restrictToWorkingPlane ? new Vector3(point.x, point.y, 0.0) : new Vector3(point);
         }
 
+        // The normal of the plane the tool's points are put on: its plane constraint's, else +Z.
+        internal Vector3 PlaneNormal
+        {
+            get { return (toolConstraintStack.Top as ToolConstraintPlane)?.Plane?.Normal ?? new Vector3(0, 0, 1); }
+        }
+
         internal void SetCurrent(Vector3 point, IViewMapGeo viewMap)
         {
             currentPoint = point;
@@ -472,8 +478,7 @@ namespace Cad.CyCore.Tools
         // A second corner that spans no area with the first is not taken: the tool waits for another.
         protected override Result TransferPoint(Vector3 point)
         {
-            var planeConstraint = ToolConstraintStack.Top as ToolConstraintPlane;
-            if (Points.Count == 1 && !Poly3.CreateShapeRectangular(Points[0], point, planeConstraint?.Plane?.Normal ?? new Vector3(0, 0, 1)).IsValid)
+            if (Points.Count == 1 && !Poly3.CreateShapeRectangular(Points[0], point, PlaneNormal).IsValid)
             {
                 return Result.Updated;
             }
