@@ -33,6 +33,17 @@ namespace SurfaceEditor.Tests
             Assert.Null(document.ToolStack.ActiveTool);
         }
 
+        [Fact]
+        public void EditElementWithoutAnActiveViewStartsNoTool()
+        {
+            var host = new HostInProcess();
+            host.OnWindow(() => Application.ActiveDocument.ActiveView = null);
+            host.Run("tool Surface editor/Raster/Edit element");
+            string output = host.Quit();
+            Assert.DoesNotContain("error:", output);
+            Assert.Contains("active tool: none", output);
+        }
+
         private static string Format(BBox3 box)
         {
             return Format(box.min) + ".." + Format(box.max);

@@ -53,6 +53,35 @@ namespace SurfaceEditor.Tests
         }
 
         [Fact]
+        public void ReturnInThePlaneToolInsertsTheChosenFaceOnce()
+        {
+            var host = new HostInProcess();
+            try
+            {
+                host.Run("tool Surface editor/3D areas/Rectangle", "point 0 0 0", "point 0 0 0", "point 4 3 0", "ok",
+                         "tool Surface editor/3D areas/Plane");
+                host.OnWindow(PointAtTheSurface);
+                host.Run("key Return", "ok", "ok");
+                Assert.Equal(2, host.OnWindow(() => Application.ActiveDocument.Objects.OfType<BaseSurface>().Count()));
+            }
+            finally
+            {
+                host.Quit();
+            }
+        }
+
+        // What the host's click gives the plane tool over the surface, without the click.
+        private static bool PointAtTheSurface()
+        {
+            BaseSurface surface = Application.ActiveDocument.Objects.OfType<BaseSurface>().Single();
+            Application.ActiveDocument.ToolStack.ActiveTool.SnapInfo = new SnapInfo
+            {
+                new SnapInfoItem(surface.GetVisualizationObject(), surface.Contours[0][0].GetPolygonPlane(), surface.Contours[0].Triangulate(), 0)
+            };
+            return true;
+        }
+
+        [Fact]
         public void CancelInTheDialogInsertsNothing()
         {
             string output = CadHostRun.Run("tool Surface editor/3D areas/Rectangle", "point 0 0 0", "point 0 0 0",
@@ -92,6 +121,11 @@ namespace SurfaceEditor.Tests
             poly.Points.AddRange(new[] { new Vector2(4, 0), new Vector2(4, 3), new Vector2(0, 3), new Vector2(0, 1), new Vector2(1, 0) });
             Poly2 started = Cad.PlugIns.SurfaceEditor.SurfaceEditor.StartPolygonAtLowestPoint(poly);
             Assert.Equal("0 1|1 0|4 0|4 3|0 3", string.Join("|", started.Points.Select(p => p.x + " " + p.y)));
+
+            var millimetres = new Poly2 { Closed = true };
+            millimetres.Points.AddRange(new[] { new Vector2(14000, 10000), new Vector2(10000, 13000), new Vector2(10000, 11000) });
+            started = Cad.PlugIns.SurfaceEditor.SurfaceEditor.StartPolygonAtLowestPoint(millimetres);
+            Assert.Equal("10000 11000|14000 10000|10000 13000", string.Join("|", started.Points.Select(p => p.x + " " + p.y)));
         }
 
         private static Poly3 Rect3(double x0, double y0, double x1, double y1)
@@ -140,6 +174,75 @@ namespace SurfaceEditor.Tests
             Assert.Equal(0.2, surface.Props.Offset);
             Matrix4 fitted = Matrix4.Scaling(0.25, 1 / 3.0, 1);
             Assert.All(Enumerable.Range(0, 16), i => Assert.Equal(fitted[i / 4, i % 4], texture.Matrix[i / 4, i % 4], 9));
+        }
+
+        [Fact]
+        public void TheDialogsTextureTileKeepsTheTexturesProportionsOnATallSurface()
+        {
+            if (Application.ActiveDocument == null)
+            {
+                Application.DocManager.NewDocument();
+            }
+            var surface = new BaseSurface(Application.ActiveDocument, new Poly3ExList { new Poly3Ex(Rect3(0, 0, 1, 3)) },
+                                          new SurfaceProperties(), new List<Guid>(), null);
+            surface.Props.Material.VisuMaterial.BaseTexture = new Cad.CyVisu.Public.BaseTexture { Name = "tile" };
+            surface.Props.TextureTransformList[0].Scale(1, 2);
+            var tile = System.Drawing.Size.Empty;
+            EventHandler opened = (sender, e) =>
+            {
+                var dialog = (CyPageDialog)sender;
+                var sketch = HostInProcess.Find<Cad.CyGUI.Sketches.SketchDynamic>(dialog);
+                tile = ((Cad.CyGUI.Sketches.SketchPolygon)sketch.ItemList[1].Element).Filling.Image.Size;
+                dialog.PressOk();
+            };
+            CyPageDialog.DialogOpened += opened;
+            try
+            {
+                surface.ShowDialog();
+            }
+            finally
+            {
+                CyPageDialog.DialogOpened -= opened;
+            }
+            // half as high as wide, as the texture is scaled twice as much in y
+            Assert.NotEqual(0, tile.Height);
+            Assert.Equal(2 * tile.Height, tile.Width);
+        }
+
+        [Fact]
+        public void ASurfaceIsUpdatedWhenAnObjectItWasMadeOnReportsAChangedAttachedObject()
+        {
+            if (Application.ActiveDocument == null)
+            {
+                Application.DocManager.NewDocument();
+            }
+            Document document = Application.ActiveDocument;
+            var wall = new BaseSurface(document, new Poly3ExList { new Poly3Ex(Rect3(0, 0, 4, 3)) }, new SurfaceProperties(),
+                                       new List<Guid>(), null);
+            document.Insert(wall, document.ActiveFoil);
+            var surface = new BaseSurface(document, new Poly3ExList { new Poly3Ex(Rect3(1, 1, 2, 2)) }, new SurfaceProperties(),
+                                          new List<Guid> { wall.ObjectGuid }, null);
+            document.Insert(surface, document.ActiveFoil);
+            var modified = new List<BaseObject>();
+            DocumentBaseObjectModifiedEventHandler listener = (d, e) =>
+            {
+                if (e.Description == BaseObjectEventDescription.Modified)
+                {
+                    modified.Add(e.Sender);
+                }
+            };
+            document.DocumentBaseObjectModified += listener;
+            try
+            {
+                document.OnBaseObjectModified(new BaseObjectEventArgs(wall, BaseObjectEventDescription.AttachedObjectModified));
+            }
+            finally
+            {
+                document.DocumentBaseObjectModified -= listener;
+                document.Remove(surface);
+                document.Remove(wall);
+            }
+            Assert.Equal(new BaseObject[] { surface }, modified);
         }
     }
 }

@@ -397,7 +397,7 @@ namespace Cad.PlugIns.SurfaceEditor
 
                         int pixelX;
                         int pixelY;
-                        if (polyBBox.Width > polyBBox.Height)
+                        if (polyBBox.Width > polyBBox.Depth)
                         {
                             pixelX = Util.RoundToInt(((sketchDynamic.Width - this.sketchDynamic.BaseSketch.Transformation.OffsetX * 2 - 4) / polyBBox.max.x) * (1 / scale.x));
                             pixelY = Util.RoundToInt(pixelX / (1 / scale.x) * (1 / scale.y));
@@ -405,7 +405,7 @@ namespace Cad.PlugIns.SurfaceEditor
                         else
                         {
                             pixelY = Util.RoundToInt(((this.sketchDynamic.Height - this.sketchDynamic.BaseSketch.Transformation.OffsetY * 2 - 4) / (polyBBox.max.y + 0.2)) * (1 / scale.y));
-                            pixelX = Util.RoundToInt(pixelY / (1 / scale.x) * (1 / scale.y));
+                            pixelX = Util.RoundToInt(pixelY / (1 / scale.y) * (1 / scale.x));
                         }
 
                         if (pixelX > 0 && pixelY > 0)
@@ -420,6 +420,7 @@ namespace Cad.PlugIns.SurfaceEditor
                             sketchPolygon.ImageTiled = true;
                             sketchPolygon.Filling.Image = anotherBitmap;
                         }
+                        bitmap.Dispose();
                     }
 
                     sketchPolygon.LineProps.Width = 1;
@@ -456,7 +457,7 @@ namespace Cad.PlugIns.SurfaceEditor
 
             int itemIndex = this.cboPolyType.SelectedIndex + 1;
             this.sketchDynamic.ItemList[itemIndex].Element.LineProps.LineColor = Color.Red;
-            this.sketchDynamic.ItemList[itemIndex + this.sketchDynamic.ItemList.Count / 2 - 1].Element.LineProps.LineColor = Color.Red;
+            this.sketchDynamic.ItemList[itemIndex == 1 ? 0 : itemIndex + this.sketchDynamic.ItemList.Count / 2 - 1].Element.LineProps.LineColor = Color.Red;
             this.sketchDynamic.Refresh();
 
             // Determine area

@@ -41,7 +41,7 @@ namespace ToolCursors
                 {
                     if (snapInfo[i].SnapObject3D != null && snapInfo[i].SnapObject3DTriangleID >= 0)
                     {
-                        if (tool1.CurrentPlane == null || tool1.CurrentPlane == snapInfo[0].SnapPlane)
+                        if (tool1 == null || tool1.CurrentPlane == null || tool1.CurrentPlane == snapInfo[i].SnapPlane)
                             DrawSnapObjectPlane3D();
                     }
                 }

@@ -346,11 +346,11 @@ namespace PlaneSelection
             Tool.Result result = base.OnKeyDown(sender, e, viewMap);
             if (result == Tool.Result.Finished)
             {
-                if (e.KeyCode == Keys.Return)
+                // a plain Return transfers the point, which collects the selected area itself
+                if (e.KeyCode != Keys.Return || this.TransferPoint(base.currentPoint) == Tool.Result.Updated)
                 {
-                    this.TransferPoint(base.currentPoint);
+                    CollectSelectedArea();
                 }
-                CollectSelectedArea();
 
                 if (!this.updateToolData)
                     return Tool.Result.FinishedAndDataPending;

@@ -95,7 +95,6 @@ namespace Cad.PlugIns.SurfaceEditor
             // 
             numRabbetWidth.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(numRabbetWidth, "numRabbetWidth");
-            numRabbetWidth.MaxValue = 6.283185D;
             numRabbetWidth.Name = "numRabbetWidth";
             numRabbetWidth.Value = 1D;
             numRabbetWidth.ValueType = Cad.CyGUI.Controls.NumericValueType.CyLengthUnit2;
@@ -131,7 +130,6 @@ namespace Cad.PlugIns.SurfaceEditor
             // 
             numSubElementThickness.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(numSubElementThickness, "numSubElementThickness");
-            numSubElementThickness.MaxValue = 6.283185D;
             numSubElementThickness.Name = "numSubElementThickness";
             numSubElementThickness.Value = 1D;
             numSubElementThickness.ValueType = Cad.CyGUI.Controls.NumericValueType.CyLengthUnit2;
@@ -213,6 +211,7 @@ namespace Cad.PlugIns.SurfaceEditor
             numSubElementThickness.ValueChanging += new System.EventHandler(base.OnDialogPageChanging);
             numSubElementWidth.ValueChanging += new System.EventHandler(base.OnDialogPageChanging);
             chkCreateSubElements.CheckedChanged += new System.EventHandler(base.OnDialogPageChanging);
+            numRabbetWidth.ValueChanging += new System.EventHandler(base.OnDialogPageChanging);
         }
 
 
@@ -314,7 +313,7 @@ namespace Cad.PlugIns.SurfaceEditor
                             if (string.IsNullOrEmpty(fileNameWithoutExtension))
                             {
                                 string extension = System.IO.Path.GetExtension(dataObject.FileName);
-                                dataObject.FileName = System.IO.Path.GetDirectoryName(dataObject.FileName) + str2 + extension;
+                                dataObject.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(dataObject.FileName) ?? string.Empty, str2 + extension);
                             }
                             else if (fileNameWithoutExtension == objectName)
                             {

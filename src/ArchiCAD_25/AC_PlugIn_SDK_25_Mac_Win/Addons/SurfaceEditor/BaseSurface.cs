@@ -66,6 +66,7 @@ namespace Cad.PlugIns.SurfaceEditor {
 					break;
 				}
 			case BaseObjectEventDescription.Modified:
+			case BaseObjectEventDescription.AttachedObjectModified:
 				if (eventArgs.Data is BaseOpening || (eventArgs.Description == BaseObjectEventDescription.AttachedObjectModified && eventArgs.Data == null)) {
 					OnAppliedData (null);
 				}
@@ -150,7 +151,9 @@ namespace Cad.PlugIns.SurfaceEditor {
 
 		public static Bitmap LoadBitmap (string name)
 		{
-			return new Bitmap ((Image)images.GetObject (name));
+			using (Image image = (Image)images.GetObject (name)) {
+				return new Bitmap (image);
+			}
 		}
 
 		public static string GetString (string name)

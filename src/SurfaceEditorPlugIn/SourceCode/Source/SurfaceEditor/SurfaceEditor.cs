@@ -125,7 +125,7 @@ namespace Cad.PlugIns.SurfaceEditor
       toolsData.ToolName = ResourceHelper.GetString("strRectangle");
       toolsData.ToolType = ToolsData.TypeOfTool.TwoClick;
       toolsData.ToolImageIndex = singleImageIndex;
-      toolsData.ToolTipText = toolBoxTools.ToolName;
+      toolsData.ToolTipText = toolsData.ToolName;
       toolsData.ToolClickHandler +=
                         new ToolClickEventHandler(createRectToolbox_ToolClickHandler);
       toolBoxTools.SubOrHowTools.Add(toolsData);
@@ -134,7 +134,7 @@ namespace Cad.PlugIns.SurfaceEditor
       toolsData.ToolName = ResourceHelper.GetString("strPolygon");
       toolsData.ToolType = ToolsData.TypeOfTool.TwoClick;
       toolsData.ToolImageIndex = polygonImageIndex;
-      toolsData.ToolTipText = toolBoxTools.ToolName;
+      toolsData.ToolTipText = toolsData.ToolName;
       toolsData.ToolClickHandler +=
                         new ToolClickEventHandler(createPolygonToolbox_ToolClickHandler);
       toolBoxTools.SubOrHowTools.Add(toolsData);
@@ -143,7 +143,7 @@ namespace Cad.PlugIns.SurfaceEditor
       toolsData.ToolName = ResourceHelper.GetString("strPlane");
       toolsData.ToolType = ToolsData.TypeOfTool.TwoClick;
       toolsData.ToolImageIndex = multiImageIndex;
-      toolsData.ToolTipText = toolBoxTools.ToolName;
+      toolsData.ToolTipText = toolsData.ToolName;
       toolsData.ToolClickHandler +=
                         new ToolClickEventHandler(createPlaneToolbox_ToolClickHandler);
       toolBoxTools.SubOrHowTools.Add(toolsData);
@@ -444,6 +444,8 @@ namespace Cad.PlugIns.SurfaceEditor
 
     void editRasterField(IView aview, Guid aUid)
     {
+      if (aview == null || aview.Document == null || !aview.IsGraphicView)
+        return;
       var rasterTool = new ToolEditGridField(aview.Document, aview.ActiveFoil, false);
       aview.Document.ToolStack.Push(rasterTool, true);
     }
@@ -562,7 +564,7 @@ namespace Cad.PlugIns.SurfaceEditor
     static internal Poly2 StartPolygonAtLowestPoint(Poly2 inputPoly)
     {
       inputPoly.Winding = Util.WindingRule.Anticlock;
-      Vector2 minPoint = new Vector2(9999, 9999);
+      Vector2 minPoint = new Vector2(double.MaxValue, double.MaxValue);
 
       for (int i = 0; i < inputPoly.Points.Count; i++)
       {

@@ -206,6 +206,8 @@ namespace Cad.PlugIns.SurfaceEditor
 
             target.textureTransform = new Transform3D(source.textureTransform);
             target.TextureTransformList.Add(target.textureTransform);
+            target.createSubElements = source.createSubElements;
+            target.rabbet = source.rabbet;
         }
         #endregion
 
