@@ -58,6 +58,14 @@ namespace Cad.PlugIns.SurfaceEditor
         {
             this.dimensions = (Vector3)info.GetValue("Dimensions", typeof(Vector3));
             this.createSubElements = (bool)info.GetValue("CreateSubElements", typeof(bool));
+            try
+            {
+                this.rabbet = info.GetDouble("Rabbet");
+            }
+            catch (SerializationException)
+            {
+                // written before the rabbet was saved
+            }
             this.textureTransform = (Transform3D)info.GetValue("TexTransform", typeof(Transform3D));
             this.textureTransformList.Add(this.textureTransform);
         }
@@ -221,6 +229,7 @@ namespace Cad.PlugIns.SurfaceEditor
             info.AddValue("Dimensions", this.dimensions);
             info.AddValue("TexTransform", this.textureTransform);
             info.AddValue("CreateSubElements", this.createSubElements);
+            info.AddValue("Rabbet", this.rabbet);
         }
         #endregion
     }
