@@ -70,6 +70,19 @@ namespace SurfaceEditor.Tests
             Assert.Same(field, element.Rows[1].Fields.GridFields[4]);
         }
 
+        // A second contour inside the outline becomes its opening when the geometry is built.
+        [Fact]
+        public void AContourInsideTheOutlineBecomesItsOpening()
+        {
+            SurfaceGridElement element = InsertRaster(0, 0, 4, 0, 4, 3, 0, 3);
+            element.Contours.Add(new Poly3Ex(Poly3.CreateShapeRectangular(new Vector3(1, 1, 0), new Vector3(2, 2, 0), Vector3.unitZ)));
+
+            element.ConstructSolidGeometry();
+
+            Assert.Equal(2, Assert.Single(element.Contours).Contours.Count);
+            Assert.Equal(11, Math.Round(element.Contours.Area, 6));
+        }
+
         // A value changed in the tool options rebuilds the preview grid, and the element inserted has it.
         [Fact]
         public void ElementWidthChangedInTheToolOptionsRebuildsThePreviewAndIsInserted()

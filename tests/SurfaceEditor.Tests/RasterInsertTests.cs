@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Cad.CyAEC.Elements.Surfaces;
 using Xunit;
+using Application = Cad.CyCore.Application;
 
 namespace SurfaceEditor.Tests
 {
@@ -28,6 +31,33 @@ namespace SurfaceEditor.Tests
             Match grid = Regex.Match(expected, @"rows=(\d+) columns=(\d+)");
             Assert.Equal(grid.Groups[1].Value, output.Count(l => l.Trim() == "SurfaceGridRowElement").ToString());
             Assert.Equal(grid.Groups[2].Value, output.Count(l => l.Trim() == "SurfaceGridColumnElement").ToString());
+        }
+
+        // Drawn on a point that two surfaces hold, the raster element (or 3D area) refers to the first of them.
+        [Theory]
+        [InlineData("Raster/Rectangle|point 11 1 0|point 10 0 0|point 12 2 0|point 11 1 0|ok")]
+        [InlineData("3D areas/Rectangle|point 11 1 0|point 10 0 0|point 12 2 0|ok")]
+        public void AnElementDrawnOnTwoSurfacesRefersToTheFirst(string tool)
+        {
+            var host = new HostInProcess();
+            try
+            {
+                host.Run(Surface.Replace("0 0 0", "10 0 0").Replace("4 3 0", "12 2 0").Split('|'));
+                host.Run(Surface.Replace("0 0 0", "10 0 0").Replace("4 3 0", "13 3 0").Split('|'));
+                host.Run(("tool Surface editor/" + tool).Split('|'));
+
+                Assert.True(host.OnWindow(RefersToTheFirstSurface));
+            }
+            finally
+            {
+                host.Quit();
+            }
+        }
+
+        private static bool RefersToTheFirstSurface()
+        {
+            List<BaseSurfaceArea> areas = Application.ActiveDocument.Objects.OfType<BaseSurfaceArea>().ToList();
+            return areas.Count == 3 && areas[2].ReferencedGuids.Single() == areas[0].ObjectGuid;
         }
     }
 }

@@ -57,6 +57,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
                                 _node = _node.Parent;
                             }
                         }
+                        if (ba != null)
+                            break;
                     }
                 }
 

@@ -315,10 +315,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				for (int i = 0; i < base.Contours.Count; i++)
 				{
 					Poly3Ex poly3Ex = base.Contours[i];
-					for (int j = 1; j < base.Contours.Count; j++)
+					for (int j = 0; j < base.Contours.Count; j++)
 					{
 						Poly3Ex poly3Ex2 = base.Contours[j];
-						if (poly3Ex2.Contours.Count <= 0 || poly3Ex.Contours.Count <= 0)
+						if (j == i || poly3Ex2.Contours.Count <= 0 || poly3Ex.Contours.Count <= 0)
 						{
 							continue;
 						}
@@ -328,7 +328,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 						{
 							poly3Ex2.Contours.Add(new Poly3(poly2));
 							base.Contours.Remove(poly3Ex);
-							j--;
+							i--;
+							break;
 						}
 					}
 				}

@@ -61,6 +61,10 @@ namespace PlaneSelection
                                 }
                             }
                         }
+                        if (o != null)
+                        {
+                            break;
+                        }
                     }
                 }
                 base.ResultingObject = new ChosenPlaneResult(base.ResultingObject as Plane, o, new Poly3ExList());
