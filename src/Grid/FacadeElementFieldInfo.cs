@@ -70,6 +70,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
             _fieldIndex = info.GetInt32("fieldIndex");
             _fieldMarking = info.GetString("fieldMarking");
             _peakPower = info.GetDouble("peakPower");
+            try
+            {
+                _rearVentilatedProfile = (FacadeElementArticle)info.GetValue("elementArticle", typeof(FacadeElementArticle));
+            }
+            catch (SerializationException)
+            {
+                // written before the element article was saved
+            }
         }
 
         #endregion, constructors
@@ -175,6 +183,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
             info.AddValue("fieldIndex", _fieldIndex);
             info.AddValue("fieldMarking", _fieldMarking);
             info.AddValue("peakPower", _peakPower);
+            info.AddValue("elementArticle", _rearVentilatedProfile);
         }
         #endregion, serialization
     }

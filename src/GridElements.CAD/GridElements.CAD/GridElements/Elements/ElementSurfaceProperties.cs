@@ -204,7 +204,13 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
       }
       catch
       {
-        _textInfo = new TextData();
+        if (_textInfo == null)
+          _textInfo = new TextData();
+        if (_texTransform == null)
+        {
+          _texTransform = new Transform3DList();
+          _texTransform.Add(new Transform3D());
+        }
       }
     }
 
