@@ -67,6 +67,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 		{
 			SurfaceGridElementProperties surfaceGridElementProps = (SurfaceGridElementProperties)Props;
 			surfaceType = source.surfaceType;
+			isWallSurface = source.isWallSurface;
+			surfaceOffset = source.surfaceOffset;
 			previewProps.CopyValuesTo(surfaceGridElementProps);
 			Application.DocManager.DocumentWritten += OnDocumentWritten;
 			ConstructSolidGeometry();
@@ -756,7 +758,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 					iMaterial.TextureMix = 0.5;
 					ITexture iTexture = SceneManager.CreateBaseTexture();
 					iTexture.CreateFromImage(gridField.FieldTexture);
-					gridField.VisuObject.Material.BaseTexture = iTexture;
+					iMaterial.BaseTexture = iTexture;
 					gridField.VisuObject.Material.TextureMix = 1.0;
 					geometryNode2.Material = iMaterial;
 					Poly3Ex poly3Ex = new Poly3Ex(gridField.MainSurface);
@@ -777,6 +779,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 					geometryNode2.TransformControl.MoveBy(0.0, 0.0, ElementProps.ElementDepth + 0.001);
 					geometryNode2.ApplyTransformToGeometry();
 					geometryNode2.Name = "PicturePart Row " + i + "Column " + j;
+					geometryNode.AddChild(geometryNode2);
 				}
 			}
 			geometryNode.GetWorldPosition();

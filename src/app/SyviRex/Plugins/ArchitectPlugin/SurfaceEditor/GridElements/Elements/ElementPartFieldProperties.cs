@@ -240,6 +240,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
             elementLineProps.CopyValuesTo(properties.elementLineProps);
             elementFillProps.CopyValuesTo(properties.elementFillProps);
             properties.empty = empty;
+            properties.texture = texture;
             properties.useTransparency = useTransparency;
 
             if (properties.polyEx == null)

@@ -100,7 +100,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
         /// <inheritdoc />
         public override void AddMaterial(Cad.CyAEC.Materials.IAECMaterial material, int index, bool onlyVisuMaterial = false)
         {
-            if (onlyVisuMaterial)
+            if (!onlyVisuMaterial)
             {
                 this.GridElementProps.Materials.Insert(index, material);
             }
