@@ -72,7 +72,6 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements
                 _Props.Texture = this.pickTexture.Path;
 
                 ValueChanged();
-                return;
             }
             this.pickTexture.UseRelativePath = true;
         }

@@ -158,6 +158,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
             }
             catch
             {
+                _highlightedSolid = null;
             }
         }
 

@@ -639,7 +639,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				if (material != null && material.BaseTexture != null)
 				{
 					int index = elementPart.MaterialId;
-					if (index >= 0 && index < surfaceGridElementField.ElementFacadeProps.TextureTransformList.Count)
+					if (index >= 0 && index < transform3DList.Count)
 					{
 						Vector3 scale = new Vector3();
 						Vector3 translation = new Vector3();
@@ -896,6 +896,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			frontViewForm.Insert(new BaseList<IFrontViewRepresentable> { defaultFrontViewObject });
 			Bitmap bitmap = new Bitmap(900, 900);
 			frontViewForm.DrawToBitmap(bitmap, frontViewForm.ClientRectangle);
+			frontViewForm.Dispose();
 			return bitmap;
 		}
 

@@ -291,6 +291,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
             if (Materials[0].VisuMaterial.BaseTexture == null)
               Materials[0].VisuMaterial.BaseTexture = SceneManager.CreateBaseTexture();
             Materials[0].VisuMaterial.BaseTexture.CreateFromImage(bitmap);
+            bitmap?.Dispose();
           }
         }
       }
@@ -615,7 +616,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
                   hatchFill.FillStyle = FillStyle.Undefined;
 
               }
-              else if (Materials.Count > 0 && this.Materials != null && this.Materials[partField.MaterialId].VisuMaterial.BaseTexture == null)
+              else if (Materials.Count > 0 && this.Materials != null && this.Materials[partField.MaterialId].VisuMaterial != null && this.Materials[partField.MaterialId].VisuMaterial.BaseTexture == null)
               {
                 CyVisu.Color4 cycolor = this.Materials[partField.MaterialId].VisuMaterial.BaseColor;
                 Color syscolor = Color.FromArgb((int)(255 * cycolor.a), (int)(255 * cycolor.r), (int)(255 * cycolor.g), (int)(255 * cycolor.b));

@@ -299,9 +299,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
                 //	material list is new so at least the visumaterial in facade props material list is not present in the scene manager database
                 if (material.VisuMaterial == null)
                 {
-                    IMaterial visuMaterial = SceneManager.CreateBaseMaterial();
                     ((Cad.CyAEC.Materials.AECMaterial)material).LoadVisuMaterial();
-                    visuMaterial.LockDispose = true;
+                    material.VisuMaterial.LockDispose = true;
                 }
                 this.visualizationMaterials.Add(material.VisuMaterial);
             }
