@@ -67,6 +67,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 		{
 			SurfaceGridElementProperties surfaceGridElementProps = (SurfaceGridElementProperties)Props;
 			surfaceType = source.surfaceType;
+			isWallSurface = source.isWallSurface;
+			surfaceOffset = source.surfaceOffset;
 			previewProps.CopyValuesTo(surfaceGridElementProps);
 			Application.DocManager.DocumentWritten += OnDocumentWritten;
 			ConstructSolidGeometry();
@@ -315,10 +317,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				for (int i = 0; i < base.Contours.Count; i++)
 				{
 					Poly3Ex poly3Ex = base.Contours[i];
-					for (int j = 1; j < base.Contours.Count; j++)
+					for (int j = 0; j < base.Contours.Count; j++)
 					{
 						Poly3Ex poly3Ex2 = base.Contours[j];
-						if (poly3Ex2.Contours.Count <= 0 || poly3Ex.Contours.Count <= 0)
+						if (j == i || poly3Ex2.Contours.Count <= 0 || poly3Ex.Contours.Count <= 0)
 						{
 							continue;
 						}
@@ -328,7 +330,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 						{
 							poly3Ex2.Contours.Add(new Poly3(poly2));
 							base.Contours.Remove(poly3Ex);
-							j--;
+							i--;
+							break;
 						}
 					}
 				}
@@ -636,7 +639,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				if (material != null && material.BaseTexture != null)
 				{
 					int index = elementPart.MaterialId;
-					if (index >= 0 && index < surfaceGridElementField.ElementFacadeProps.TextureTransformList.Count)
+					if (index >= 0 && index < transform3DList.Count)
 					{
 						Vector3 scale = new Vector3();
 						Vector3 translation = new Vector3();
@@ -755,7 +758,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 					iMaterial.TextureMix = 0.5;
 					ITexture iTexture = SceneManager.CreateBaseTexture();
 					iTexture.CreateFromImage(gridField.FieldTexture);
-					gridField.VisuObject.Material.BaseTexture = iTexture;
+					iMaterial.BaseTexture = iTexture;
 					gridField.VisuObject.Material.TextureMix = 1.0;
 					geometryNode2.Material = iMaterial;
 					Poly3Ex poly3Ex = new Poly3Ex(gridField.MainSurface);
@@ -776,6 +779,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 					geometryNode2.TransformControl.MoveBy(0.0, 0.0, ElementProps.ElementDepth + 0.001);
 					geometryNode2.ApplyTransformToGeometry();
 					geometryNode2.Name = "PicturePart Row " + i + "Column " + j;
+					geometryNode.AddChild(geometryNode2);
 				}
 			}
 			geometryNode.GetWorldPosition();
@@ -892,6 +896,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			frontViewForm.Insert(new BaseList<IFrontViewRepresentable> { defaultFrontViewObject });
 			Bitmap bitmap = new Bitmap(900, 900);
 			frontViewForm.DrawToBitmap(bitmap, frontViewForm.ClientRectangle);
+			frontViewForm.Dispose();
 			return bitmap;
 		}
 
