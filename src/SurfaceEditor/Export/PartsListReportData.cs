@@ -174,7 +174,7 @@ namespace PartsListExport
             CultureInfo ci = System.Windows.Forms.Application.CurrentCulture;
             if (ci.LCID != 1031)
             {
-                path = ci.EnglishName.Remove(ci.EnglishName.IndexOf("(") - 1);
+                path = ci.EnglishName.Split('(')[0].Trim();
             }
             path = Path.Combine(IOManager.IORegistry[CyFileType.Template].DefaultPaths[0].Path, path);
 

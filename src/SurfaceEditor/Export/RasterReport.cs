@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Cad.PlugIns.SurfaceEditor;
@@ -63,8 +64,9 @@ namespace Cad.PlugIns.SurfaceEditor.Export
                 {
                     if(node.Checked)
                     {
-                        PlantListItem item = new PlantListItem((PlantListItem)node.Tag);
-                        dlgData.PlantsToExport.Add(new PlantListItem(item));
+                        PlantListItem plant = (PlantListItem)node.Tag;
+                        PlantListItem item = new PlantListItem(plant.Guid, plant.Name, new List<Guid>());
+                        dlgData.PlantsToExport.Add(item);
                         foreach(TreeNode subNode in node.Nodes)
                         {
                             if(subNode.Checked)

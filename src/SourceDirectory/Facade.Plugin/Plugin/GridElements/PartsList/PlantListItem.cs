@@ -41,6 +41,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         {
             _name = info.GetString("Name");
             _guid = (Guid)info.GetValue("Guid", typeof(Guid));
+            try
+            {
+                _subPlants = (List<Guid>)info.GetValue("SubPlants", typeof(List<Guid>));
+            }
+            catch (SerializationException)
+            {
+                // written before the sub plants were saved: none
+            }
         }
 
         /// <summary>
@@ -50,6 +58,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         {
             _name = source.Name;
             _guid = source.Guid;
+            _subPlants = new List<Guid>(source.SubPlants);
         }
 
         #endregion, constructors
@@ -102,6 +111,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         {
             info.AddValue("Guid", _guid);
             info.AddValue("Name", _name);
+            info.AddValue("SubPlants", _subPlants);
         }
 
         #endregion, serialization
