@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -40,6 +41,34 @@ namespace SurfaceEditor.Tests
             }
         }
 
+        [Fact]
+        public void AnOpenedElementRenamedInItsDialogShowsItsNewNameInThePanel()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cyd");
+            var host = new HostInProcess();
+            try
+            {
+                CadHostRun.Run(HostInProcess.InsertRaster(0, 4, 3).Concat(new[] { "save " + file }).ToArray());
+                host.Run("open " + file);
+                host.OnWindow(RenameTheElementAsItsDialogWould);
+                Assert.Equal(new[] { "All plants", "Facade A" }, host.OnWindow(PanelPlants));
+            }
+            finally
+            {
+                host.Quit();
+                File.Delete(file);
+            }
+        }
+
+        // A new name, then what the element's dialog does on OK: its properties are applied to it.
+        private static bool RenameTheElementAsItsDialogWould()
+        {
+            SurfaceGridElement element = Application.ActiveDocument.Objects.OfType<SurfaceGridElement>().Single();
+            element.ElementProps.ObjectName = "Facade A";
+            element.ElementProps.OnAppliedToObject(element);
+            return true;
+        }
+
         private static bool PanelShown() => Application.MDIParent.ToolboxItems.Single(i => i.Control == Plugin.partsListControl).Visible;
 
         private static string[] PanelPlants() =>
@@ -73,6 +102,19 @@ namespace SurfaceEditor.Tests
 
         private static int FirstElementsAmounts() =>
             Application.ActiveDocument.Objects.OfType<SurfaceGridElement>().First().PartsListProps.PartsList.ItemList.Sum(i => i.Amount);
+
+        [Fact]
+        public void AnItemAndItsCloneKeepTheirImagesApart()
+        {
+            var item = new FacadePartsListItem(new FacadeElementArticle(ArticleType.Module)) { Image = new Bitmap(4, 4) };
+            var clone = (FacadePartsListItem)item.Clone();
+            clone.Image.SetPixel(0, 0, Color.Red);
+            Assert.Equal(0, item.Image.GetPixel(0, 0).ToArgb());
+            clone.Image = new Bitmap(2, 2);
+            Assert.Equal(4, item.Image.Width);
+            item.Image = null;
+            Assert.Equal(2, clone.Image.Width);
+        }
 
         [Fact]
         public void ProfilePiecesCoverTheLengthWithAPieceForTheRemainder()

@@ -221,16 +221,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
 
         private void SetMembersOfInherastedClasses(FacadePartsListItem copy)
         {
-            copy._image = _image;
-            if (_contour != null)
-            {
-                copy._contour = new Poly2Ex(_contour);
-            }
+            copy._image = (Bitmap)_image?.Clone();
+            copy._contour = _contour == null ? null : new Poly2Ex(_contour);
             copy._materialsList = new List<string>(_materialsList);
-            if (_elementPartsGrid != null)
-            {
-                copy._elementPartsGrid = new ElementPartsGrid(_elementPartsGrid);
-            }
+            copy._elementPartsGrid = _elementPartsGrid == null ? null : new ElementPartsGrid(_elementPartsGrid);
             copy.indexX = indexX;
             copy.indexY = indexY;
         }

@@ -132,8 +132,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         private void DocManager_DocumentLoaded(DocumentEventArgs e)
         {
             e.Document.DocumentBaseObjectModified += Document_DocumentBaseObjectModified;
-            Document_DocumentBaseObjectModified(true);
             _document = e.Document;
+            Document_DocumentBaseObjectModified(true);
         }
 
         /// <summary>
