@@ -57,6 +57,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
             {
                 Logging.Log(this, e);
             }
+            _SingleProfiles = _SingleProfiles ?? new BaseList<MountingProfileItem>();
+            _ProfilesH = _ProfilesH ?? new BaseList<MountingProfileItem>();
+            _ProfilesV = _ProfilesV ?? new BaseList<MountingProfileItem>();
         }
 
         public override Object Clone()

@@ -78,6 +78,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                 objectFile = info.GetString("objectFile");
                 marking = info.GetString("marking");
                 positionText = info.GetString("positionText");
+                objectName = info.GetString("auxiliaryFile");
             }
             catch
             {
@@ -105,6 +106,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
             objectFile = source.objectFile;
             marking = source.marking;
             positionText = source.positionText;
+            objectName = source.objectName;
         }
 
         /// <summary>
@@ -147,6 +149,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
 
             info.AddValue("marking", marking);
             info.AddValue("positionText", positionText);
+            info.AddValue("auxiliaryFile", objectName);
             base.GetObjectData(info, context);
         }
 

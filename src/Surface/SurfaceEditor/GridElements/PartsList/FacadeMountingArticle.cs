@@ -49,6 +49,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         public FacadeMountingArticle(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            try
+            {
+                mountingSystem = info.GetString("mountingSystem");
+            }
+            catch (SerializationException)
+            {
+                // written before the mounting system was saved: none
+            }
         }
 
         /// <summary>
@@ -96,6 +104,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);
+            info.AddValue("mountingSystem", mountingSystem);
         }
 
         /// <summary>

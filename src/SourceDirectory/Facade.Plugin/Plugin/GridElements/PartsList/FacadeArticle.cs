@@ -32,7 +32,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
             }
             try
             {
-                Enum.TryParse(row[4].ToString(), out unitType);
+                if (!Enum.TryParse(row[4].ToString(), out unitType))
+                {
+                    UnitType = UnitType.Piece;
+                }
             }
             catch
             {
@@ -56,6 +59,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         /// </summary>
         protected FacadeArticle(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+            try
+            {
+                _articleType = (ArticleType)info.GetValue("articleType", typeof(ArticleType));
+            }
+            catch (SerializationException)
+            {
+                // written before the article type was saved: the default type
+            }
         }
 
         /// <summary>
@@ -70,6 +81,15 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         /// gets the article type
         /// </summary>
         public ArticleType ArticleType => _articleType;
+
+        /// <summary>
+        /// will be called if an object is serialized
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("articleType", _articleType);
+        }
 
         /// <summary>
         /// defines how to copy this type of object
