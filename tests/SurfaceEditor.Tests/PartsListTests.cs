@@ -117,6 +117,17 @@ namespace SurfaceEditor.Tests
         }
 
         [Fact]
+        public void PartsListPropertiesCopyTheirNameAndList()
+        {
+            var source = new FacadePartsListProperties(typeof(SurfaceGridElement), 0) { ObjectName = "Raster area 1" };
+            source.PartsList.ItemList.Add(new FacadePartsListItem(new FacadeElementArticle(ArticleType.Module)) { Amount = 2 });
+            var copy = new FacadePartsListProperties(typeof(SurfaceGridElement), 0);
+            source.CopyValuesTo(copy);
+            Assert.Equal("Raster area 1", copy.ObjectName);
+            Assert.Equal(2, copy.PartsList.ItemList.Single().Amount);
+        }
+
+        [Fact]
         public void ProfilePiecesCoverTheLengthWithAPieceForTheRemainder()
         {
             MethodInfo count = typeof(SurfaceGridElement).GetMethod("CountProfilePieces", BindingFlags.NonPublic | BindingFlags.Static);

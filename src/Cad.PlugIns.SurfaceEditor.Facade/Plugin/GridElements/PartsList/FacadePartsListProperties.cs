@@ -69,6 +69,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
             {
                 throw new BaseArgumentException("Parameter 'destination' is not of type 'PartsListProperties'.");
             }
+            base.CopyValuesTo(data);
             SetMembersOfInherastedClasses(data);
         }
 

@@ -265,6 +265,15 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                Application.DocManager.ActiveDocumentChanged -= docManager_DocumentChanged;
+                Application.DocManager.DocumentClosed -= docManager_DocumentChanged;
+                Application.DocManager.DocumentCreated -= docManager_DocumentChanged;
+                Application.DocManager.DocumentLoaded -= docManager_DocumentChanged;
+                partsLists.OrderChanged -= PartsListsOrderChanged;
+                partsLists.PartsListRebuilded -= PartsListsPartsListRebuilded;
+            }
             base.Dispose(disposing);
         }
         #endregion Protected
