@@ -70,20 +70,20 @@ namespace Cad.PlugIns.SurfaceEditor
       mImageList.TransparentColor = Color.Magenta;
       mImageList.Images.Clear();
 
-      creationToolImageIndex = mImageList.Images.Add((Image)ResourceHelper.LoadBitmap("imgSurfaceEditor"),
+      creationToolImageIndex = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgSurfaceEditor"),
                                         mImageList.TransparentColor);
-      rasterToolIndex = mImageList.Images.Add((Image)ResourceHelper.LoadBitmap("imgGrid16"),
+      rasterToolIndex = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgGrid16"),
                                                 mImageList.TransparentColor);
-      selectionToolImageIndex = mImageList.Images.Add((Image)ResourceHelper.LoadBitmap("imgSelectionTool"),
+      selectionToolImageIndex = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgSelectionTool"),
                                         mImageList.TransparentColor);
-      singleImageIndex = mImageList.Images.Add((Image)ResourceHelper.LoadBitmap("imgSelectAreaHow1"),
+      singleImageIndex = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgSelectAreaHow1"),
                                         mImageList.TransparentColor);
-      polygonImageIndex = mImageList.Images.Add((Image)ResourceHelper.LoadBitmap("imgSelectAreaHow2"),
+      polygonImageIndex = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgSelectAreaHow2"),
                                         mImageList.TransparentColor);
-      multiImageIndex = mImageList.Images.Add((Image)ResourceHelper.LoadBitmap("imgSelectAreaHow3"),
+      multiImageIndex = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgSelectAreaHow3"),
                                         mImageList.TransparentColor);
-      frontPlacementIndex = mImageList.Images.Add((Image)Images.imgFrontTool16, mImageList.TransparentColor);
-      editElement = mImageList.Images.Add((Image)ResourceHelper.LoadBitmap("imgEditElement"),
+      frontPlacementIndex = mImageList.Images.Add(Images.imgFrontTool16, mImageList.TransparentColor);
+      editElement = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgEditElement"),
                                        mImageList.TransparentColor);
     }
 
@@ -229,7 +229,7 @@ namespace Cad.PlugIns.SurfaceEditor
       BaseObjectCategory catBaseObject = Application.Categories.FindCategoryByName(catName, false);
 
       if (catBaseObject == null)
-        catBaseObject = new BaseObjectCategory((BaseObjectCategory)null, catName, true, true, true);
+        catBaseObject = new BaseObjectCategory(null, catName, true, true, true);
 
       plugInHost.RegisterBaseObjectType(catBaseObject, typeof(BaseSurface),
                                         Strings.strIndividual3DAreas, true);

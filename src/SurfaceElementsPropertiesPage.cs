@@ -151,7 +151,7 @@ namespace Cad.PlugIns.SurfaceEditor
             // 
             // SurfaceElementsPropertiesPage
             // 
-            ((System.Windows.Forms.Control)this).Controls.Add(this.grpElements);
+            this.Controls.Add(this.grpElements);
             this.Name = "SurfaceElementsPropertiesPage";
             resources.ApplyResources(this, "$this");
             this.FinishedDialogPage += new CyFinishDialogEventHandler(OnPageFinished);
@@ -247,8 +247,7 @@ namespace Cad.PlugIns.SurfaceEditor
                     if (!this.EnsureUniqueViewPointName(true))
                     {
                         string format = Cad.CyCore.ResourceHelper.GetString("msgViewPointExists");
-                        string str2 = data.ObjectName + "\n";
-                        if (MessageBox.Show(string.Format(format, str2), Cad.CyCore.ResourceHelper.GetString("strOverWriteViewPoint"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                        if (MessageBox.Show(string.Format(format, data.ObjectName + "\n"), Cad.CyCore.ResourceHelper.GetString("strOverWriteViewPoint"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                         {
                             e.Cancel = true;
                         }

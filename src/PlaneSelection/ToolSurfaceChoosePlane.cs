@@ -71,7 +71,7 @@ namespace PlaneSelection
                 
                 return Tool.Result.FinishedAndDataPending;
             }
-            else if (base.ChosenPlane != (Plane) null)
+            else if (base.ChosenPlane != null)
             {
                 base.ResultingObject = new ChosenPlaneResult(base.ResultingObject as Plane, o, new Poly3ExList());
                 return Tool.Result.FinishedAndDataPending;
@@ -187,10 +187,10 @@ namespace PlaneSelection
                 SnapInfo snapInfo = base.SnapInfo;
                 for (int i = 0; i < snapInfo.Count; i++)
                 {
-                    if (snapInfo[i].SnapPlane != (Plane)null)
+                    if (snapInfo[i].SnapPlane != null)
                     {
 
-                        if (currentPlane == (Plane)null)
+                        if (currentPlane == null)
                             currentPlane = snapInfo[i].SnapPlane;
                         
                         //Ignore if is not of the same plane as the first one
@@ -309,7 +309,7 @@ namespace PlaneSelection
                 Poly3 poly3 = new Poly3();
                 foreach (Vector2 vector in poly2.Points)
                 {
-                    poly3.Points.Add(new Vector3((double) vector.x, (double) vector.y, 0.0));
+                    poly3.Points.Add(new Vector3(vector.x, vector.y, 0.0));
                 }
                 poly3.RemoveUnnecessaryPoints();
                 if (j == 0)
