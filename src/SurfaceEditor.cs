@@ -49,7 +49,7 @@ namespace Cad.PlugIns.SurfaceEditor
     private static int multiImageIndex;
     private static int rasterToolIndex;
     private static int frontPlacementIndex;
-    private static int editElement;
+    private static int editElementImageIndex;
 
     internal static PartsListHandlingControl partsListControl;
     private static List<BaseMountingSystem> mountingSystems;
@@ -83,7 +83,7 @@ namespace Cad.PlugIns.SurfaceEditor
       multiImageIndex = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgSelectAreaHow3"),
                                         mImageList.TransparentColor);
       frontPlacementIndex = mImageList.Images.Add(Images.imgFrontTool16, mImageList.TransparentColor);
-      editElement = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgEditElement"),
+      editElementImageIndex = mImageList.Images.Add(ResourceHelper.LoadBitmap("imgEditElement"),
                                        mImageList.TransparentColor);
     }
 
@@ -110,15 +110,15 @@ namespace Cad.PlugIns.SurfaceEditor
       //----------------
       // selection tools
       //----------------
-      ToolsData toolBoxTools = new ToolsData(
+      ToolsData selectionTool = new ToolsData(
                                     ResourceHelper.GetGuid("SelectionTool"));
-      toolBoxTools.ToolName = ResourceHelper.GetString("strSelectionTool");
-      toolBoxTools.ToolType = ToolsData.TypeOfTool.TwoClick;
-      toolBoxTools.ToolImageIndex = selectionToolImageIndex;
-      toolBoxTools.ToolTipText = toolBoxTools.ToolName;
-      toolBoxTools.SubOrHowTools = new ToolsDataList();
-      toolBoxTools.AttachToBaseObjectType(typeof(BaseSurface), 0);
-      categoryData.CategoryTools.Add(toolBoxTools);
+      selectionTool.ToolName = ResourceHelper.GetString("strSelectionTool");
+      selectionTool.ToolType = ToolsData.TypeOfTool.TwoClick;
+      selectionTool.ToolImageIndex = selectionToolImageIndex;
+      selectionTool.ToolTipText = selectionTool.ToolName;
+      selectionTool.SubOrHowTools = new ToolsDataList();
+      selectionTool.AttachToBaseObjectType(typeof(BaseSurface), 0);
+      categoryData.CategoryTools.Add(selectionTool);
 
       ToolsData toolsData = new ToolsData(
                                 ResourceHelper.GetGuid("RectangleTool"));
@@ -128,7 +128,7 @@ namespace Cad.PlugIns.SurfaceEditor
       toolsData.ToolTipText = toolsData.ToolName;
       toolsData.ToolClickHandler +=
                         new ToolClickEventHandler(createRectToolbox_ToolClickHandler);
-      toolBoxTools.SubOrHowTools.Add(toolsData);
+      selectionTool.SubOrHowTools.Add(toolsData);
 
       toolsData = new ToolsData(ResourceHelper.GetGuid("PolygonTool"));
       toolsData.ToolName = ResourceHelper.GetString("strPolygon");
@@ -137,7 +137,7 @@ namespace Cad.PlugIns.SurfaceEditor
       toolsData.ToolTipText = toolsData.ToolName;
       toolsData.ToolClickHandler +=
                         new ToolClickEventHandler(createPolygonToolbox_ToolClickHandler);
-      toolBoxTools.SubOrHowTools.Add(toolsData);
+      selectionTool.SubOrHowTools.Add(toolsData);
 
       toolsData = new ToolsData(ResourceHelper.GetGuid("PlaneTool"));
       toolsData.ToolName = ResourceHelper.GetString("strPlane");
@@ -146,7 +146,7 @@ namespace Cad.PlugIns.SurfaceEditor
       toolsData.ToolTipText = toolsData.ToolName;
       toolsData.ToolClickHandler +=
                         new ToolClickEventHandler(createPlaneToolbox_ToolClickHandler);
-      toolBoxTools.SubOrHowTools.Add(toolsData);
+      selectionTool.SubOrHowTools.Add(toolsData);
 
       //------------
       // new raster
@@ -192,7 +192,7 @@ namespace Cad.PlugIns.SurfaceEditor
       subRasterTool = new ToolsData(new Guid("CC856EB4-FB15-46E6-8B30-231E620CDDD7"));
       subRasterTool.ToolName = Strings.strEditElement;
       subRasterTool.ToolType = ToolsData.TypeOfTool.TwoClick;
-      subRasterTool.ToolImageIndex = editElement;
+      subRasterTool.ToolImageIndex = editElementImageIndex;
       subRasterTool.ToolTipText = subRasterTool.ToolName;
       subRasterTool.DisplayStyle = ToolsData.ToolStyle.ImageOnly;
       subRasterTool.ToolClickHandler = new ToolClickEventHandler(editRasterField);
@@ -234,37 +234,37 @@ namespace Cad.PlugIns.SurfaceEditor
       plugInHost.RegisterBaseObjectType(catBaseObject, typeof(BaseSurface),
                                         Strings.strIndividual3DAreas, true);
 
-      BaseObjectCategory barea = AECManager.SubtractionElements.FindCategoryByName(catName, false);
+      BaseObjectCategory subtractionCategory = AECManager.SubtractionElements.FindCategoryByName(catName, false);
 
-      if (barea == null)
+      if (subtractionCategory == null)
       {
-        barea = new BaseObjectCategory(catName);
-        AECManager.SubtractionElements.AddCategory(barea);
+        subtractionCategory = new BaseObjectCategory(catName);
+        AECManager.SubtractionElements.AddCategory(subtractionCategory);
       }
 
-      barea.BaseObjectTypes.Add(typeof(BaseSurface), Strings.strIndividual3DAreas);
-      barea.BaseObjectTypes.Add(typeof(SurfaceGridElement), Strings.strRasterElements);
+      subtractionCategory.BaseObjectTypes.Add(typeof(BaseSurface), Strings.strIndividual3DAreas);
+      subtractionCategory.BaseObjectTypes.Add(typeof(SurfaceGridElement), Strings.strRasterElements);
 
-      BaseObjectCategory bcat = new BaseObjectCategory(catBaseObject,
+      BaseObjectCategory rasterElementsCategory = new BaseObjectCategory(catBaseObject,
                                                        Strings.strRasterElements, true, true, true);
 
       // add base object types to category
-      plugInHost.RegisterBaseObjectType(bcat, typeof(SurfaceGridElement),
+      plugInHost.RegisterBaseObjectType(rasterElementsCategory, typeof(SurfaceGridElement),
                                         Strings.strRasterElementsCategory, true);
-      bcat.Parent.BaseObjectSubTypes.Add(typeof(SurfaceGridElement),
+      rasterElementsCategory.Parent.BaseObjectSubTypes.Add(typeof(SurfaceGridElement),
                                          new string[] { Strings.strCategoryrProfilesHorizontal,
                                                         Strings.strCategoryProfilesVert });
 
       // add base object types to category
-      plugInHost.RegisterBaseObjectType(bcat, typeof(SurfaceGridRowElement),
+      plugInHost.RegisterBaseObjectType(rasterElementsCategory, typeof(SurfaceGridRowElement),
                                         Strings.strCategoryRowElements, true);
-      bcat.BaseObjectSubTypes.Add(typeof(SurfaceGridRowElement),
+      rasterElementsCategory.BaseObjectSubTypes.Add(typeof(SurfaceGridRowElement),
                                     new string[] {Strings.strMarker, Strings.strCategoryrProfilesHorizontal });
 
-      plugInHost.RegisterBaseObjectType(bcat, typeof(SurfaceGridColumnElement),
+      plugInHost.RegisterBaseObjectType(rasterElementsCategory, typeof(SurfaceGridColumnElement),
                                         Strings.strColumnHelpElements, true);
 
-      bcat.BaseObjectSubTypes.Add(typeof(SurfaceGridColumnElement),
+      rasterElementsCategory.BaseObjectSubTypes.Add(typeof(SurfaceGridColumnElement),
                                     new string[] {Strings.strMarker, Strings.strCategoryProfilesVert});
 
       // create document option panel
@@ -275,8 +275,8 @@ namespace Cad.PlugIns.SurfaceEditor
           Strings.strRasterElements, Images.imgEditElement);
       Application.MDIParent.AddToolboxItem(toolboxItem);
       ToolBoxKey = toolboxItem.Key;
-      toolboxItem.Control.Enter += UltraToolPanel_VisibleChanged;
-      toolboxItem.Control.VisibleChanged += toolboxGroup_ExpandedChanged;
+      toolboxItem.Control.Enter += toolboxControl_Enter;
+      toolboxItem.Control.VisibleChanged += toolboxControl_VisibleChanged;
 
       Application.RegisterOptionsControlTool(typeof(ToolSurfacePolygon),
                                   ResourceHelper.GetString("strSurfaceToolDescription"));
@@ -476,15 +476,15 @@ namespace Cad.PlugIns.SurfaceEditor
         properties = atool.Properties.Count == 0 ? new SurfaceProperties() :
                      (SurfaceProperties)atool.Properties[0];
 
-        BaseSurface createSurfaceNew = new BaseSurface(
+        BaseSurface newSurface = new BaseSurface(
                                           atool.Document,
                                           basePoly3List,
                                           properties,
                                           alSelectedObjectIDs,
                                           oPlane);
 
-        if (createSurfaceNew.ShowDialog() == DialogResult.OK)
-          Application.ActiveDocument.Insert(createSurfaceNew, atool.Foil,
+        if (newSurface.ShowDialog() == DialogResult.OK)
+          Application.ActiveDocument.Insert(newSurface, atool.Foil,
                                              ResourceHelper.GetString("strInsertSurface"));
       }
       catch (Exception ex)
@@ -595,31 +595,31 @@ namespace Cad.PlugIns.SurfaceEditor
       if (poly2.EdgeCount < 1)
         return;
       Line2 line2 = new Line2();
-      double[] radians = new double[poly2.EdgeCount];
+      double[] borderOffsets = new double[poly2.EdgeCount];
       for (int index = 0; index < poly2.EdgeCount; ++index)
       {
         poly2.GetEdge(index, line2);
-        double num1 = line2.p2.x - line2.p1.x;
-        double num2 = line2.p2.y - line2.p1.y;
-        if (num1 < 0.0 && num2 > 0.0 && num2 > Util.Abs(num1) || num1 >= 0.0 && num2 > 0.0 && num2 > num1)
-          radians[index] = !surfaceContour.Inverted ? (surfaceContour.InnerContour ?
+        double dx = line2.p2.x - line2.p1.x;
+        double dy = line2.p2.y - line2.p1.y;
+        if (dx < 0.0 && dy > 0.0 && dy > Util.Abs(dx) || dx >= 0.0 && dy > 0.0 && dy > dx)
+          borderOffsets[index] = !surfaceContour.Inverted ? (surfaceContour.InnerContour ?
                         -surfaceContour.LeftBorder : surfaceContour.LeftBorder) : (surfaceContour.InnerContour ?
                         -surfaceContour.RightBorder : surfaceContour.RightBorder);
-        else if (num1 > 0.0 && num2 > 0.0 && num1 > num2 || num1 > 0.0 && num2 <= 0.0 && num1 > Util.Abs(num2))
-          radians[index] = !surfaceContour.Inverted ? (surfaceContour.InnerContour ?
+        else if (dx > 0.0 && dy > 0.0 && dx > dy || dx > 0.0 && dy <= 0.0 && dx > Util.Abs(dy))
+          borderOffsets[index] = !surfaceContour.Inverted ? (surfaceContour.InnerContour ?
                         -surfaceContour.UpperBorder : surfaceContour.UpperBorder) : (surfaceContour.InnerContour ?
                         -surfaceContour.LowerBorder : surfaceContour.LowerBorder);
-        else if (num1 > 0.0 && num2 < 0.0 && num1 < Util.Abs(num2) || num1 <= 0.0 && num2 < 0.0 && Util.Abs(num1) < Util.Abs(num2))
-          radians[index] = !surfaceContour.Inverted ? (surfaceContour.InnerContour ?
+        else if (dx > 0.0 && dy < 0.0 && dx < Util.Abs(dy) || dx <= 0.0 && dy < 0.0 && Util.Abs(dx) < Util.Abs(dy))
+          borderOffsets[index] = !surfaceContour.Inverted ? (surfaceContour.InnerContour ?
                         -surfaceContour.RightBorder : surfaceContour.RightBorder) : (surfaceContour.InnerContour ?
                         -surfaceContour.LeftBorder : surfaceContour.LeftBorder);
         else
-          radians[index] = !surfaceContour.Inverted ? (surfaceContour.InnerContour ?
+          borderOffsets[index] = !surfaceContour.Inverted ? (surfaceContour.InnerContour ?
                         -surfaceContour.LowerBorder : surfaceContour.LowerBorder) : (surfaceContour.InnerContour ?
                         -surfaceContour.UpperBorder : surfaceContour.UpperBorder);
 
       }
-      poly2.MoveEdgesParallelEx(radians);
+      poly2.MoveEdgesParallelEx(borderOffsets);
     }
 
     static internal List<BaseMountingSystem> MountingSystems
@@ -725,7 +725,7 @@ namespace Cad.PlugIns.SurfaceEditor
 
     #endregion
 
-    private void toolboxGroup_ExpandedChanged(object sender, EventArgs e)
+    private void toolboxControl_VisibleChanged(object sender, EventArgs e)
     {
       var toolboxItem = sender as Control;
       if (_isActualized)
@@ -734,7 +734,7 @@ namespace Cad.PlugIns.SurfaceEditor
         toolboxItem.Parent.Parent.Width = toolboxItem.Width + 5;
     }
 
-    private void UltraToolPanel_VisibleChanged(object sender, EventArgs e)
+    private void toolboxControl_Enter(object sender, EventArgs e)
     {
       _isActualized = false;
     }
