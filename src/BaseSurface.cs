@@ -32,16 +32,16 @@ namespace Cad.PlugIns.SurfaceEditor {
 		public BaseSurface (Document doc, Poly3ExList contours, SurfaceProperties props, List<Guid> parentGuids, Plane plane) : base (doc, contours, new BasePropertiesCollList{ props }, parentGuids, plane) {
 			UpdateOpenings (true);
 			ShowFillPropsInSectionView = true;
-			SurfaceProperties props2 = objectProps.GetTypedObject (typeof (SurfaceProperties)) as SurfaceProperties;
-			if (props2 != null) {
-				Poly3Ex c = new Poly3Ex (contours [0]);
-				Plane pl1 = new Plane (contours [0].Contours [0]);
-				c.Transform (pl1.CreateInverseMatrix ());
-				BBox3 bBox = c.GetBBox ();
-				props2.Width = bBox.Width;
-				props2.Height = bBox.Depth;
-				props2.Materials.CloneOrInstantiateVisuMaterials ();
-				props2.Material.UpdateVisuMaterials (visualizationMaterials);
+			SurfaceProperties surfaceProps = objectProps.GetTypedObject (typeof (SurfaceProperties)) as SurfaceProperties;
+			if (surfaceProps != null) {
+				Poly3Ex localContour = new Poly3Ex (contours [0]);
+				Plane contourPlane = new Plane (contours [0].Contours [0]);
+				localContour.Transform (contourPlane.CreateInverseMatrix ());
+				BBox3 bBox = localContour.GetBBox ();
+				surfaceProps.Width = bBox.Width;
+				surfaceProps.Height = bBox.Depth;
+				surfaceProps.Materials.CloneOrInstantiateVisuMaterials ();
+				surfaceProps.Material.UpdateVisuMaterials (visualizationMaterials);
 			}
 		}
 

@@ -253,9 +253,9 @@ namespace Cad.PlugIns.SurfaceEditor
                         }
                         else
                         {
-                            foreach (IBaseObject obj3 in this.viewPoints)
+                            foreach (IBaseObject viewPointObject in this.viewPoints)
                             {
-                                BViewPoint point = (BViewPoint)obj3;
+                                BViewPoint point = (BViewPoint)viewPointObject;
                                 if (point.Props.ObjectName == data.ObjectName)
                                 {
                                     ((BGroup)point.Foil).RemoveBaseObject(point);
@@ -291,11 +291,11 @@ namespace Cad.PlugIns.SurfaceEditor
 
 
                 string objectName = elementProps.ObjectName;
-                List<char> list = new List<char>(Path.GetInvalidFileNameChars());
-                string str2 = elementProps.ObjectName;
-                foreach (char ch in list)
+                List<char> invalidChars = new List<char>(Path.GetInvalidFileNameChars());
+                string validFileName = elementProps.ObjectName;
+                foreach (char ch in invalidChars)
                 {
-                    str2 = str2.Replace(ch.ToString(), "");
+                    validFileName = validFileName.Replace(ch.ToString(), "");
                 }
                 foreach (CyPageNode node in base.PageNode.DialogPageContainer.PageNodes)
                 {
@@ -312,13 +312,13 @@ namespace Cad.PlugIns.SurfaceEditor
                             if (string.IsNullOrEmpty(fileNameWithoutExtension))
                             {
                                 string extension = System.IO.Path.GetExtension(dataObject.FileName);
-                                dataObject.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(dataObject.FileName) ?? string.Empty, str2 + extension);
+                                dataObject.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(dataObject.FileName) ?? string.Empty, validFileName + extension);
                             }
                             else if (fileNameWithoutExtension == objectName)
                             {
-                                string str4 = System.IO.Path.GetExtension(dataObject.FileName);
+                                string extension = System.IO.Path.GetExtension(dataObject.FileName);
                                 dataObject.FileName = System.IO.Path.GetDirectoryName(dataObject.FileName);
-                                dataObject.FileName = System.IO.Path.Combine(dataObject.FileName, str2 + str4);
+                                dataObject.FileName = System.IO.Path.Combine(dataObject.FileName, validFileName + extension);
                                 dataObject.StartFireUpdateDialog();
                             }
                             node.Text = elementProps.ObjectName;

@@ -295,16 +295,16 @@ namespace Cad.PlugIns.SurfaceEditor
             for (int i = 0; i < polyList.Count; i++)
             {
                 var poly = new Poly2Ex();
-                foreach (var extList in polyList[i].Contours)
+                foreach (var contour3D in polyList[i].Contours)
                 {
-                    var list = new Poly2();
-                    foreach (var point in extList.Points)
+                    var contour2D = new Poly2();
+                    foreach (var point in contour3D.Points)
                     {
-                        list.Points.Add(new Vector2(point.x, point.y));
+                        contour2D.Points.Add(new Vector2(point.x, point.y));
                     }
 
-                    list.Closed = true;
-                    poly.AddContour(list);
+                    contour2D.Closed = true;
+                    poly.AddContour(contour2D);
                 }
 
                 poly2List.Add(poly);
@@ -364,9 +364,9 @@ namespace Cad.PlugIns.SurfaceEditor
                 }
 
                 contour.Inverted = false;
-                var gensurface = SurfaceEditor.BuildContourPolygon(contour, polyList, i);
+                var contourPolygon = SurfaceEditor.BuildContourPolygon(contour, polyList, i);
                 var pathPolygon = new Poly2();
-                foreach (var point in gensurface.Points)
+                foreach (var point in contourPolygon.Points)
                 {
                     pathPolygon.Points.Add(new Vector2(point.x, point.y));
                 }
@@ -412,13 +412,13 @@ namespace Cad.PlugIns.SurfaceEditor
                         {
                             sketchPolygon.ImageOffsetX = translation.x * pixelX;
                             sketchPolygon.ImageOffsetY = translation.y * pixelY;
-                            var anotherBitmap = new Bitmap(pixelX, pixelY);
-                            var graphic = Graphics.FromImage(anotherBitmap);
+                            var tileBitmap = new Bitmap(pixelX, pixelY);
+                            var graphic = Graphics.FromImage(tileBitmap);
                             graphic.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBilinear;
-                            graphic.DrawImage(bitmap, 0, 0, anotherBitmap.Width, anotherBitmap.Height);
+                            graphic.DrawImage(bitmap, 0, 0, tileBitmap.Width, tileBitmap.Height);
                             graphic.Dispose();
                             sketchPolygon.ImageTiled = true;
-                            sketchPolygon.Filling.Image = anotherBitmap;
+                            sketchPolygon.Filling.Image = tileBitmap;
                         }
                         bitmap.Dispose();
                     }
