@@ -42,38 +42,38 @@ namespace PlaneSelection
         {
             base.TransferPoint(point);
             SnapInfo snapInfo = SnapInfo;
-            BaseObject o = null;
+            BaseObject snappedObject = null;
             if ((snapInfo != null) && snapInfo.Count > 0)
             {
                 for (int i = 0; i < snapInfo.Count; i++)
                 {
                     if (snapInfo[i].SnapObject3D != null)
                     {
-                        o = document.FindBaseObjectByGuid(snapInfo[i].SnapObject3D.GUID) as BaseObject;
-                        if (o == null)
+                        snappedObject = document.FindBaseObjectByGuid(snapInfo[i].SnapObject3D.GUID) as BaseObject;
+                        if (snappedObject == null)
                         {
                             for (Cad.CyVisu.Public.ISceneNode parent = snapInfo[i].SnapObject3D.Parent; parent != null; parent = parent.Parent)
                             {
-                                o = document.FindBaseObjectByGuid(parent.GUID) as BaseObject;
-                                if (o != null)
+                                snappedObject = document.FindBaseObjectByGuid(parent.GUID) as BaseObject;
+                                if (snappedObject != null)
                                 {
                                     break;
                                 }
                             }
                         }
-                        if (o != null)
+                        if (snappedObject != null)
                         {
                             break;
                         }
                     }
                 }
-                base.ResultingObject = new ChosenPlaneResult(base.ResultingObject as Plane, o, new Poly3ExList());
+                base.ResultingObject = new ChosenPlaneResult(base.ResultingObject as Plane, snappedObject, new Poly3ExList());
                 
                 return Tool.Result.FinishedAndDataPending;
             }
             else if (base.ChosenPlane != null)
             {
-                base.ResultingObject = new ChosenPlaneResult(base.ResultingObject as Plane, o, new Poly3ExList());
+                base.ResultingObject = new ChosenPlaneResult(base.ResultingObject as Plane, snappedObject, new Poly3ExList());
                 return Tool.Result.FinishedAndDataPending;
             }
             
@@ -264,7 +264,7 @@ namespace PlaneSelection
             Poly3Ex poly3Ex = new Poly3Ex();
 
             //Used for cutouts
-            Poly3Ex poly3Ex2 = new Poly3Ex();
+            Poly3Ex cutoutPoly = new Poly3Ex();
 
             this.parentElements = new List<Guid>();
 
@@ -279,8 +279,8 @@ namespace PlaneSelection
                     matrix = keyValuePair.Value.Key.CreateInverseMatrix();
                     triangle.Transform(matrix);
 
-                    Poly2Ex poly2Ex2 = new Poly2Ex(new Poly2(triangle));
-                    poly2Ex = Poly2Clipper.Clip(Poly2Clipper.OperationType.Or, poly2Ex2, poly2Ex);
+                    Poly2Ex trianglePoly = new Poly2Ex(new Poly2(triangle));
+                    poly2Ex = Poly2Clipper.Clip(Poly2Clipper.OperationType.Or, trianglePoly, poly2Ex);
 
                 }
 
@@ -321,13 +321,13 @@ namespace PlaneSelection
                 {
                     poly3.Transform(matrix.Inverse());
 
-                    poly3Ex2.Contours.Add(poly3);
+                    cutoutPoly.Contours.Add(poly3);
 
                 }
             }
 
-            if(poly3Ex2.Contours.Count > 0)
-                poly3Ex.Contours.AddRange(poly3Ex2.Contours);
+            if(cutoutPoly.Contours.Count > 0)
+                poly3Ex.Contours.AddRange(cutoutPoly.Contours);
 
             
             

@@ -25,18 +25,18 @@ namespace SurfaceInsertion
 {
     internal class SurfaceGridInserter
     {
-        internal static void InsertSurfaceGrid(Tool tool, Poly3ExList p, List<Guid> childHosts, Plane plane, SurfaceType type)
+        internal static void InsertSurfaceGrid(Tool tool, Poly3ExList polygons, List<Guid> childHosts, Plane plane, SurfaceType type)
         {
-            bool active = tool.Document.DisableAllViewMans(ViewManEnableToggleFlags.OnlyElementBorders);
+            bool viewsDisabled = tool.Document.DisableAllViewMans(ViewManEnableToggleFlags.OnlyElementBorders);
             try
             {
-                SurfaceGridElement elem = new SurfaceGridElement(tool.Document, p,
+                SurfaceGridElement gridElement = new SurfaceGridElement(tool.Document, polygons,
                                                                   tool.Properties, childHosts, plane, type, false, false);
-                elem.ElementProps.BuildCrossGrid();
-                elem.Rebuild(true);
-                if (elem.ShowDialog() == DialogResult.OK)
+                gridElement.ElementProps.BuildCrossGrid();
+                gridElement.Rebuild(true);
+                if (gridElement.ShowDialog() == DialogResult.OK)
                 {
-                    Cad.CyCore.Application.ActiveDocument.Insert(elem, tool.Foil, ResourceHelper.GetString("strInsertSurface"));
+                    Cad.CyCore.Application.ActiveDocument.Insert(gridElement, tool.Foil, ResourceHelper.GetString("strInsertSurface"));
                 }
             }
             catch (Exception e)
@@ -45,7 +45,7 @@ namespace SurfaceInsertion
             }
             finally
             {
-                if (active)
+                if (viewsDisabled)
                 {
                     tool.Document.EnableAllViewMans(true);
                 }

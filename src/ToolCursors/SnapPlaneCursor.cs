@@ -30,7 +30,7 @@ namespace ToolCursors
             DrawSnapObjectPlane3D();
             cViewMap.AddVisuObject(visuObject);
 
-			ToolChooseMultiPlane tool1 = tool as ToolChooseMultiPlane;
+			ToolChooseMultiPlane multiPlaneTool = tool as ToolChooseMultiPlane;
 			visuObject.RemoveChildren();
             visuFaces.ClearGeometry();
 
@@ -41,15 +41,15 @@ namespace ToolCursors
                 {
                     if (snapInfo[i].SnapObject3D != null && snapInfo[i].SnapObject3DTriangleID >= 0)
                     {
-                        if (tool1 == null || tool1.CurrentPlane == null || tool1.CurrentPlane == snapInfo[i].SnapPlane)
+                        if (multiPlaneTool == null || multiPlaneTool.CurrentPlane == null || multiPlaneTool.CurrentPlane == snapInfo[i].SnapPlane)
                             DrawSnapObjectPlane3D();
                     }
                 }
             }
 
-            if (tool1 != null)
+            if (multiPlaneTool != null)
 			{
-				foreach (KeyValuePair<Plane, Triangle3List> pair in tool1.PlaneTriangles.Values)
+				foreach (KeyValuePair<Plane, Triangle3List> pair in multiPlaneTool.PlaneTriangles.Values)
 				{
 					foreach (var tri in pair.Value)
 					{

@@ -91,25 +91,25 @@ namespace Cad.PlugIns.SurfaceEditor.Tools
         private void createSurface()
         {
             //If the polygon is wound in the wrong direction, reverse it
-            Plane tmpPlane = new Plane(this.Poly);
+            Plane polyPlane = new Plane(this.Poly);
 
-            if (referencePlane.Normal.NearEqual(tmpPlane.Normal) == false)
+            if (referencePlane.Normal.NearEqual(polyPlane.Normal) == false)
                 this.Poly.Revert();
 
-            List<System.Guid> list2 = new List<System.Guid>();
+            List<System.Guid> sourceGuids = new List<System.Guid>();
             if (sourceObject != null)
             {
-                list2.Add(this.sourceObject.ObjectGuid);
+                sourceGuids.Add(this.sourceObject.ObjectGuid);
             }
-            Poly3ExList lst = new Poly3ExList();
+            Poly3ExList polyList = new Poly3ExList();
             
             if (this.Poly.Winding != Util.WindingRule.CounterClockwise)
             {
                 (new Poly3(this.Poly)).Winding = Util.WindingRule.CounterClockwise;
             }
 
-            lst.Add(new Poly3Ex(this.Poly));
-            SurfaceEditor.InsertSurface(this, lst, list2, this.referencePlane);
+            polyList.Add(new Poly3Ex(this.Poly));
+            SurfaceEditor.InsertSurface(this, polyList, sourceGuids, this.referencePlane);
 
         }
 

@@ -59,19 +59,19 @@ namespace Cad.PlugIns.SurfaceEditor.Tools
         {
             if (base.TransferPoint(point).Equals(Tool.Result.Finished) && base.Points.Count >= 2)
             {
-                Poly3Ex ex = new Poly3Ex();
+                Poly3Ex rectangle = new Poly3Ex();
                 if (((this.Points != null) && (this.Points.Count > 1)) && (this.surfacePlane != null))
                 {
-                    ex.Contours.Add(Poly3.CreateShapeRectangular(this.Points[0], this.Points[1], this.surfacePlane.Normal));
+                    rectangle.Contours.Add(Poly3.CreateShapeRectangular(this.Points[0], this.Points[1], this.surfacePlane.Normal));
                 }
                 var baseIDs = new List<System.Guid>();
                 if (this.sourceObject != null)
                 {
                     baseIDs.Add(this.sourceObject.ObjectGuid);
                 }
-                Poly3ExList lst = new Poly3ExList();
-                lst.Add(new Poly3Ex(ex));
-                SurfaceEditor.InsertSurface(this, lst, baseIDs, this.surfacePlane);
+                Poly3ExList polyList = new Poly3ExList();
+                polyList.Add(new Poly3Ex(rectangle));
+                SurfaceEditor.InsertSurface(this, polyList, baseIDs, this.surfacePlane);
                 return Tool.Result.Finished;
             }
             return Tool.Result.Updated;
