@@ -63,7 +63,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			ConstructSolidGeometry();
 		}
 
-		public SurfaceGridElement(SurfaceGridElement source, SurfaceGridElementProperties previewProps) : base((BaseGridElement)source)
+		public SurfaceGridElement(SurfaceGridElement source, SurfaceGridElementProperties previewProps) : base(source)
 		{
 			SurfaceGridElementProperties surfaceGridElementProps = (SurfaceGridElementProperties)Props;
 			surfaceType = source.surfaceType;
@@ -156,8 +156,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 							Poly2 poly2 = new Poly2();
 							foreach (Vector3 point in contour.Points)
 							{
-								Vector2 p = new Vector2(viewMan.WCtoViewManC(point));
-								poly2.AddPoint(p);
+								poly2.AddPoint(new Vector2(viewMan.WCtoViewManC(point)));
 							}
 							poly2.Closed = contour.Closed;
 							poly2Ex.Contours.Add(poly2);
@@ -741,7 +740,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				GridRowBase fields = Rows[i].Fields;
 				for (int j = 0; j < fields.GridFields.Count; j++)
 				{
-					GridField gridField = fields.GridFields[j] as GridField;
+					GridField gridField = fields.GridFields[j];
 					if (gridField == null || gridField.FieldTexture == null || gridField.State != FieldState.Guideline)
 					{
 						continue;

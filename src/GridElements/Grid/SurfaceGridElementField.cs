@@ -204,7 +204,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
                 return false;
             }
             //	if reference is the same we are done
-            if ((object)this.elementFacadeProps == (object)gridElementField.elementFacadeProps &&
+            if (this.elementFacadeProps == gridElementField.elementFacadeProps &&
                 base.Equals(obj))
             {
                 return true;

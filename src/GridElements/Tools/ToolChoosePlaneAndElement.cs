@@ -43,14 +43,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
                 {
                     if (snapInfo[i].SnapObject3D != null)
                     {
-                        ba = document.FindBaseObjectByGuid(snapInfo[i].SnapObject3D.GUID) as BaseObject;
+                        ba = document.FindBaseObjectByGuid(snapInfo[i].SnapObject3D.GUID);
 
                         if (ba == null)
                         {
                             ISceneNode _node = snapInfo[i].SnapObject3D.Parent;
                             while (_node != null)
                             {
-                                ba = document.FindBaseObjectByGuid(_node.GUID) as BaseObject;
+                                ba = document.FindBaseObjectByGuid(_node.GUID);
 
                                 if (ba != null)
                                     break;

@@ -134,8 +134,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
                 gdTable.Add(referenceId.ObjectGuid);
             }
 
-            ResultingWallData data = new ResultingWallData(poly3Excollection, gdTable, false);
-            resultingObject = data;
+            resultingObject = new ResultingWallData(poly3Excollection, gdTable, false);
         }
         #endregion
         #region Properties

@@ -138,7 +138,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
             elementSurfaceProperties.Width = gridElementSurfaceProperties.ElementWidth;
             elementSurfaceProperties.Height = gridElementSurfaceProperties.ElementHeight;
 
-            elementSurfaceProperties.CreateParts(true, (Poly3ExList)null);
+            elementSurfaceProperties.CreateParts(true, null);
 
             GridElementProperties gridElementProps = new GridElementProperties(elementSurfaceProperties);
 
@@ -151,7 +151,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
 
             _element = newElement;
 
-            newElement.ElementSurfaceProps.CreateParts(true, (Poly3ExList)null);
+            newElement.ElementSurfaceProps.CreateParts(true, null);
 
             newElement.ElementProps.BuildCrossGrid();
 
