@@ -161,7 +161,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 							poly2.Closed = contour.Closed;
 							poly2Ex.Contours.Add(poly2);
 						}
-						V2DPolygon item = new V2DPolygon(poly2Ex, ElementSurfaceProps.ElementFillProps, surfaceGridElementField.ElementFacadeProps.LineProps, (V2DObjectBehaviorFlags)7);
+						V2DPolygon item = new V2DPolygon(poly2Ex, ElementSurfaceProps.ElementFillProps, surfaceGridElementField.ElementFacadeProps.LineProps, V2DObjectBehaviorFlags.Selectable | V2DObjectBehaviorFlags.Visible | V2DObjectBehaviorFlags.Snappable);
 						v2DObjectList.Add(item);
 					}
 				}
@@ -170,7 +170,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			}
 			try
 			{
-				V2DMeshObject v2DMeshObject = new V2DMeshObject(GetVisualizationObject(), visualizationObject.GetWorldPosition(), viewMan.Transform.Inverse(), ElementSurfaceProps.ElementLineProps, (V2DObjectBehaviorFlags)7, viewMan.RepresentationFlags);
+				V2DMeshObject v2DMeshObject = new V2DMeshObject(GetVisualizationObject(), visualizationObject.GetWorldPosition(), viewMan.Transform.Inverse(), ElementSurfaceProps.ElementLineProps, V2DObjectBehaviorFlags.Selectable | V2DObjectBehaviorFlags.Visible | V2DObjectBehaviorFlags.Snappable, viewMan.RepresentationFlags);
 				v2DMeshObject.FillProps = ElementSurfaceProps.ElementFillProps;
 				viewMan.InsertV2DObject(this, v2DMeshObject);
 			}
@@ -797,7 +797,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				{
 					foreach (Poly2 contour in item.MainSurface.Contours)
 					{
-						V2DPolygon item2 = new V2DPolygon(new Poly2(contour), new HatchFillProperties(), new LineProperties(), (V2DObjectBehaviorFlags)3);
+						V2DPolygon item2 = new V2DPolygon(new Poly2(contour), new HatchFillProperties(), new LineProperties(), V2DObjectBehaviorFlags.Selectable | V2DObjectBehaviorFlags.Visible);
 						list.Add(new FrontViewDisplayItem(item2, showFrontLine: false));
 					}
 				}
@@ -811,7 +811,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			elementSurfaceProperties.Width = ElementProps.ElementWidth;
 			elementSurfaceProperties.Height = ElementProps.ElementHeight;
 			SurfaceGridElementProperties surfaceGridElementProperties = Props as SurfaceGridElementProperties;
-			ProfileLoader profileLoader = IOManager.IOCategories[(AECCategoryType)109].IORegister.FindLoaderByExtension("test.profile") as ProfileLoader;
+			ProfileLoader profileLoader = IOManager.IOCategories[AECCategoryType.MetallRundrohre].IORegister.FindLoaderByExtension("test.profile") as ProfileLoader;
 			if (profileLoader != null)
 			{
 				horizontalProfile = (profileLoader.Load(ElementProps.ProfileFileH) as Profile2);
