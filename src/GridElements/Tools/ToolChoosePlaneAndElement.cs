@@ -35,7 +35,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
 
             SnapInfo snapInfo = SnapInfo;
 
-            BaseObject ba = null;
+            BaseObject sourceObject = null;
 
             if (snapInfo != null && snapInfo.Count > 0)
             {
@@ -43,32 +43,32 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
                 {
                     if (snapInfo[i].SnapObject3D != null)
                     {
-                        ba = document.FindBaseObjectByGuid(snapInfo[i].SnapObject3D.GUID);
+                        sourceObject = document.FindBaseObjectByGuid(snapInfo[i].SnapObject3D.GUID);
 
-                        if (ba == null)
+                        if (sourceObject == null)
                         {
-                            ISceneNode _node = snapInfo[i].SnapObject3D.Parent;
-                            while (_node != null)
+                            ISceneNode node = snapInfo[i].SnapObject3D.Parent;
+                            while (node != null)
                             {
-                                ba = document.FindBaseObjectByGuid(_node.GUID);
+                                sourceObject = document.FindBaseObjectByGuid(node.GUID);
 
-                                if (ba != null)
+                                if (sourceObject != null)
                                     break;
-                                _node = _node.Parent;
+                                node = node.Parent;
                             }
                         }
-                        if (ba != null)
+                        if (sourceObject != null)
                             break;
                     }
                 }
 
-                ResultingObject = new ChosenPlaneResult(ResultingObject as Plane, ba, new Poly3ExList());
+                ResultingObject = new ChosenPlaneResult(ResultingObject as Plane, sourceObject, new Poly3ExList());
                 return Result.Finish;
             }
 
             if (ChosenPlane != null)
             {
-                ResultingObject = new ChosenPlaneResult(ResultingObject as Plane, ba, new Poly3ExList());
+                ResultingObject = new ChosenPlaneResult(ResultingObject as Plane, sourceObject, new Poly3ExList());
                 return Result.Finish;
             }
 

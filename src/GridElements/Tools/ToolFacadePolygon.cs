@@ -25,7 +25,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
     public class ToolFacadePolygon : ToolPolygon
     {
         #region Variablen
-        private BaseObject referenceId;
+        private BaseObject sourceObject;
         private readonly ElementSurfaceProperties _props;
         #endregion
 
@@ -89,7 +89,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
                 if (newObj.ReferencePlane != null)
                 {
                     referencePlane = newObj.ReferencePlane;
-                    referenceId = newObj.SourceObject;
+                    sourceObject = newObj.SourceObject;
                 }
 
                 ToolConstraintStack.Clear();
@@ -128,13 +128,13 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
             }
             poly3Excollection.Add(new Poly3Ex(Poly));
 
-            List<Guid> gdTable = new List<Guid>();
-            if (referenceId != null)
+            List<Guid> referenceGuids = new List<Guid>();
+            if (sourceObject != null)
             {
-                gdTable.Add(referenceId.ObjectGuid);
+                referenceGuids.Add(sourceObject.ObjectGuid);
             }
 
-            resultingObject = new ResultingWallData(poly3Excollection, gdTable, false);
+            resultingObject = new ResultingWallData(poly3Excollection, referenceGuids, false);
         }
         #endregion
         #region Properties

@@ -25,7 +25,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
         #region Variablen
         private Plane _referencePlane;
 
-        private BaseObject referenceId;
+        private BaseObject sourceObject;
         private readonly ElementSurfaceProperties _props;
         #endregion
 
@@ -91,9 +91,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
                     }
 
                     var refIDs = new List<Guid>();
-                    if (referenceId != null)
+                    if (sourceObject != null)
                     {
-                        refIDs.Add(referenceId.ObjectGuid);
+                        refIDs.Add(sourceObject.ObjectGuid);
                     }
 
                     Poly3ExList poly3Excollection = new Poly3ExList();
@@ -109,11 +109,11 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
         {
             if (resultingObject is ChosenPlaneResult)
             {
-                ChosenPlaneResult resultDateSurface = resultingObject as ChosenPlaneResult;
-                if (resultDateSurface.ReferencePlane != null)
+                ChosenPlaneResult chosenPlane = resultingObject as ChosenPlaneResult;
+                if (chosenPlane.ReferencePlane != null)
                 {
-                    _referencePlane = resultDateSurface.ReferencePlane;
-                    referenceId = resultDateSurface.SourceObject;
+                    _referencePlane = chosenPlane.ReferencePlane;
+                    sourceObject = chosenPlane.SourceObject;
                 }
 
                 ToolConstraintStack.Clear();

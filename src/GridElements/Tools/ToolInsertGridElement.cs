@@ -116,22 +116,22 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Tools
             gridElementSurfaceProperties.AlignmentY = GridAlignment.BottomToTop;
             #region GUID
             gridElementSurfaceProperties.ObjectName = Strings.strGridArea;
-            int maxUUID = 0;
-            foreach (SurfaceGridElement findbaseObj in base.Document.FindBaseObjectsByType<SurfaceGridElement>(false, null))
+            int maxNameIndex = 0;
+            foreach (SurfaceGridElement gridElement in base.Document.FindBaseObjectsByType<SurfaceGridElement>(false, null))
             {
-                string[] newObjectName = findbaseObj.ElementProps.ObjectName.Split(' ');
+                string[] nameParts = gridElement.ElementProps.ObjectName.Split(' ');
 
-                int indize;
+                int nameIndex;
 
-                if (newObjectName.Length >= 2 && int.TryParse(newObjectName[newObjectName.Length - 1], out indize))
+                if (nameParts.Length >= 2 && int.TryParse(nameParts[nameParts.Length - 1], out nameIndex))
                 {
-                    if (maxUUID < indize)
+                    if (maxNameIndex < nameIndex)
                     {
-                        maxUUID = indize;
+                        maxNameIndex = nameIndex;
                     }
                 }
             }
-            gridElementSurfaceProperties.ObjectName += " " + (maxUUID + 1).ToString();
+            gridElementSurfaceProperties.ObjectName += " " + (maxNameIndex + 1).ToString();
             _props.Remove(elementSurfaceProperties);
             #endregion
 
