@@ -26,7 +26,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 
         private double _peakPower;
 
-        private FacadeElementArticle _rearVentilatedProfile;
+        private FacadeElementArticle _elementArticle;
 
         #endregion, fields
 
@@ -55,10 +55,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
             _fieldIndex = source._fieldIndex;
             _fieldMarking = source._fieldMarking;
             _peakPower = source._peakPower;
-            _rearVentilatedProfile = source._rearVentilatedProfile;
-            if (source._rearVentilatedProfile != null)
+            _elementArticle = source._elementArticle;
+            if (source._elementArticle != null)
             {
-                _rearVentilatedProfile = (FacadeElementArticle)source._rearVentilatedProfile.Clone();
+                _elementArticle = (FacadeElementArticle)source._elementArticle.Clone();
             }
         }
         /// <summary>
@@ -72,7 +72,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
             _peakPower = info.GetDouble("peakPower");
             try
             {
-                _rearVentilatedProfile = (FacadeElementArticle)info.GetValue("elementArticle", typeof(FacadeElementArticle));
+                _elementArticle = (FacadeElementArticle)info.GetValue("elementArticle", typeof(FacadeElementArticle));
             }
             catch (SerializationException)
             {
@@ -163,11 +163,11 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
         {
             get
             {
-                return _rearVentilatedProfile;
+                return _elementArticle;
             }
             set
             {
-                _rearVentilatedProfile = value;
+                _elementArticle = value;
             }
         }
         #endregion, properties
@@ -183,7 +183,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
             info.AddValue("fieldIndex", _fieldIndex);
             info.AddValue("fieldMarking", _fieldMarking);
             info.AddValue("peakPower", _peakPower);
-            info.AddValue("elementArticle", _rearVentilatedProfile);
+            info.AddValue("elementArticle", _elementArticle);
         }
         #endregion, serialization
     }

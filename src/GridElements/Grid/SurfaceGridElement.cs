@@ -315,36 +315,36 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				}
 				for (int i = 0; i < base.Contours.Count; i++)
 				{
-					Poly3Ex poly3Ex = base.Contours[i];
+					Poly3Ex contour = base.Contours[i];
 					for (int j = 0; j < base.Contours.Count; j++)
 					{
-						Poly3Ex poly3Ex2 = base.Contours[j];
-						if (j == i || poly3Ex2.Contours.Count <= 0 || poly3Ex.Contours.Count <= 0)
+						Poly3Ex otherContour = base.Contours[j];
+						if (j == i || otherContour.Contours.Count <= 0 || contour.Contours.Count <= 0)
 						{
 							continue;
 						}
-						Poly2 poly2 = new Poly2(poly3Ex.Contours[0], Util.AxisType.Z);
-						Poly2 poly3 = new Poly2(poly3Ex2.Contours[0], Util.AxisType.Z);
-						if (poly2.IsInside(poly3) || poly2.IsIntersecting(poly3))
+						Poly2 outline = new Poly2(contour.Contours[0], Util.AxisType.Z);
+						Poly2 otherOutline = new Poly2(otherContour.Contours[0], Util.AxisType.Z);
+						if (outline.IsInside(otherOutline) || outline.IsIntersecting(otherOutline))
 						{
-							poly3Ex2.Contours.Add(new Poly3(poly2));
-							base.Contours.Remove(poly3Ex);
+							otherContour.Contours.Add(new Poly3(outline));
+							base.Contours.Remove(contour);
 							i--;
 							break;
 						}
 					}
 				}
-				foreach (Poly3Ex contour2 in base.Contours)
+				foreach (Poly3Ex contour in base.Contours)
 				{
-					contour2.Transform(matrix.Inverse());
+					contour.Transform(matrix.Inverse());
 				}
 			}
 			ClearSolidGeometry();
-			foreach (Poly3Ex contour3 in base.Contours)
+			foreach (Poly3Ex contour in base.Contours)
 			{
-				foreach (Poly3 contour4 in contour3.Contours)
+				foreach (Poly3 poly in contour.Contours)
 				{
-					foreach (Vector3 point in contour4.Points)
+					foreach (Vector3 point in poly.Points)
 					{
 						point.x = Util.Round(point.x, 3);
 						point.y = Util.Round(point.y, 3);
@@ -352,12 +352,12 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 					}
 				}
 			}
-			foreach (Poly3Ex contour5 in base.Contours)
+			foreach (Poly3Ex contour in base.Contours)
 			{
-				foreach (Poly3 contour6 in contour5.Contours)
+				foreach (Poly3 poly in contour.Contours)
 				{
-					contour6.RemoveUnnecessaryPoints();
-					contour6.Closed = true;
+					poly.RemoveUnnecessaryPoints();
+					poly.Closed = true;
 				}
 			}
 			base.Contours[0].Transform(matrix);
@@ -365,22 +365,22 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			base.Contours.Translate(new Vector3(0.0, 0.0, surfaceOffset));
 			surfaceOffset = Props.Offset;
 			base.Contours[0].Transform(matrix.Inverse());
-			bool flag = false;
+			bool turnOver = false;
 			BBox3 bBox = base.Contours.GetBBox();
 			if (bBox.max.z + bBox.min.z < 0.0)
 			{
-				flag = true;
+				turnOver = true;
 			}
 			else
 			{
 				bBox.Transform(matrix);
 				if (bBox.max.y + bBox.min.y < -1E-05)
 				{
-					flag = true;
+					turnOver = true;
 				}
 			}
 			transformation.Reset();
-			if (flag)
+			if (turnOver)
 			{
 				transformation.RotateX(Math.PI);
 				transformation.RotateY(Math.PI);
@@ -541,14 +541,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 		{
 			for (int i = 0; i < gridElementProps.Materials.Count; i++)
 			{
-				IAECMaterial item = gridElementProps.Materials[i];
+				IAECMaterial material = gridElementProps.Materials[i];
 				if (field.ElementFacadeProps.Materials.Count > i)
 				{
-					field.ElementFacadeProps.Materials[i] = item;
+					field.ElementFacadeProps.Materials[i] = material;
 				}
 				else
 				{
-					field.ElementFacadeProps.Materials.Add(item);
+					field.ElementFacadeProps.Materials.Add(material);
 				}
 			}
 			while (gridElementProps.Materials.Count < field.ElementFacadeProps.Materials.Count)
@@ -557,14 +557,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			}
 			for (int j = 0; j < gridElementProps.TextureTransformList.Count; j++)
 			{
-				Transform3D item2 = gridElementProps.TextureTransformList[j];
+				Transform3D textureTransform = gridElementProps.TextureTransformList[j];
 				if (field.ElementFacadeProps.TextureTransformList.Count > j)
 				{
-					field.ElementFacadeProps.TextureTransformList[j] = item2;
+					field.ElementFacadeProps.TextureTransformList[j] = textureTransform;
 				}
 				else
 				{
-					field.ElementFacadeProps.TextureTransformList.Add(item2);
+					field.ElementFacadeProps.TextureTransformList.Add(textureTransform);
 				}
 			}
 			while (gridElementProps.TextureTransformList.Count < field.ElementFacadeProps.TextureTransformList.Count)
@@ -651,7 +651,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 						transform3DList[index].Move(translation.x, translation.y);
 					}
 				}
-				bool flag = base.Document.DisableAllViewMans(base.ViewManUpdateFlags);
+				bool viewMansDisabled = base.Document.DisableAllViewMans(base.ViewManUpdateFlags);
 				try
 				{
 					objectDocument.ViewManRemove(this);
@@ -660,7 +660,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				}
 				finally
 				{
-					if (flag)
+					if (viewMansDisabled)
 					{
 						base.Document.EnableAllViewMans();
 					}
@@ -745,7 +745,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 					{
 						continue;
 					}
-					IGeometryNode geometryNode2 = SceneManager.CreateGeometryNode();
+					IGeometryNode partNode = SceneManager.CreateGeometryNode();
 					IMaterial iMaterial = SceneManager.FindMaterial(base.ObjectGuid.ToString() + " Row " + i + "- Cell " + j);
 					if (iMaterial == null)
 					{
@@ -759,26 +759,26 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 					iTexture.CreateFromImage(gridField.FieldTexture);
 					iMaterial.BaseTexture = iTexture;
 					gridField.VisuObject.Material.TextureMix = 1.0;
-					geometryNode2.Material = iMaterial;
-					Poly3Ex poly3Ex = new Poly3Ex(gridField.MainSurface);
-					poly3Ex.Translate(new Vector3(0.0, 0.0, geometryNode.GetWorldPosition().z));
-					geometryNode2.TextureTransform.MoveTo((0.0 - poly3Ex[0].FlatWidth) / 2.0, (0.0 - poly3Ex[0].FlatHeight) / 2.0);
-					geometryNode2.TextureTransform.Scale(1.0 / poly3Ex[0].FlatWidth, 1.0 / poly3Ex[0].FlatHeight);
-					poly3Ex[0].Closed = true;
-					Poly3Ex poly3Ex2 = new Poly3Ex(poly3Ex);
-					Vector3 center = poly3Ex2[0].GetCenter();
-					poly3Ex2.Translate(-center);
-					geometryNode2.AddPolygon(poly3Ex2);
-					Poly3Ex poly3Ex3 = new Poly3Ex(poly3Ex2);
-					poly3Ex3[0].Winding = ((poly3Ex[0].Winding == Util.WindingRule.Inner) ? Util.WindingRule.Outer : Util.WindingRule.Inner);
-					poly3Ex3.Translate(new Vector3(0.0, 0.0, 0.0005));
-					geometryNode2.AddPolygon(poly3Ex3);
-					geometryNode2.RecalcTexcoords(TextureMode.ByGeometry);
-					geometryNode2.TransformControl.MoveTo(center);
-					geometryNode2.TransformControl.MoveBy(0.0, 0.0, ElementProps.ElementDepth + 0.001);
-					geometryNode2.ApplyTransformToGeometry();
-					geometryNode2.Name = "PicturePart Row " + i + "Column " + j;
-					geometryNode.AddChild(geometryNode2);
+					partNode.Material = iMaterial;
+					Poly3Ex surface = new Poly3Ex(gridField.MainSurface);
+					surface.Translate(new Vector3(0.0, 0.0, geometryNode.GetWorldPosition().z));
+					partNode.TextureTransform.MoveTo((0.0 - surface[0].FlatWidth) / 2.0, (0.0 - surface[0].FlatHeight) / 2.0);
+					partNode.TextureTransform.Scale(1.0 / surface[0].FlatWidth, 1.0 / surface[0].FlatHeight);
+					surface[0].Closed = true;
+					Poly3Ex centeredSurface = new Poly3Ex(surface);
+					Vector3 center = centeredSurface[0].GetCenter();
+					centeredSurface.Translate(-center);
+					partNode.AddPolygon(centeredSurface);
+					Poly3Ex reversedSurface = new Poly3Ex(centeredSurface);
+					reversedSurface[0].Winding = ((surface[0].Winding == Util.WindingRule.Inner) ? Util.WindingRule.Outer : Util.WindingRule.Inner);
+					reversedSurface.Translate(new Vector3(0.0, 0.0, 0.0005));
+					partNode.AddPolygon(reversedSurface);
+					partNode.RecalcTexcoords(TextureMode.ByGeometry);
+					partNode.TransformControl.MoveTo(center);
+					partNode.TransformControl.MoveBy(0.0, 0.0, ElementProps.ElementDepth + 0.001);
+					partNode.ApplyTransformToGeometry();
+					partNode.Name = "PicturePart Row " + i + "Column " + j;
+					geometryNode.AddChild(partNode);
 				}
 			}
 			geometryNode.GetWorldPosition();
@@ -791,14 +791,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			List<FrontViewDisplayItem> list = new List<FrontViewDisplayItem>();
 			foreach (BaseGridRowElement row in base.Rows)
 			{
-				foreach (SurfaceGridElementField item in from it in row.Fields.GridFields.OfType<SurfaceGridElementField>()
+				foreach (SurfaceGridElementField field in from it in row.Fields.GridFields.OfType<SurfaceGridElementField>()
 					where it.State == FieldState.Guideline
 					select it)
 				{
-					foreach (Poly2 contour in item.MainSurface.Contours)
+					foreach (Poly2 contour in field.MainSurface.Contours)
 					{
-						V2DPolygon item2 = new V2DPolygon(new Poly2(contour), new HatchFillProperties(), new LineProperties(), V2DObjectBehaviorFlags.Selectable | V2DObjectBehaviorFlags.Visible);
-						list.Add(new FrontViewDisplayItem(item2, showFrontLine: false));
+						V2DPolygon polygon = new V2DPolygon(new Poly2(contour), new HatchFillProperties(), new LineProperties(), V2DObjectBehaviorFlags.Selectable | V2DObjectBehaviorFlags.Visible);
+						list.Add(new FrontViewDisplayItem(polygon, showFrontLine: false));
 					}
 				}
 			}
@@ -822,11 +822,11 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				SurfaceGridRowElement surfaceGridRowElement = (SurfaceGridRowElement)base.Rows[i];
 				surfaceGridRowElement.ProfileH = horizontalProfile;
 				surfaceGridRowElement.Props.ProfileOffset = new Vector3(0.0, 0.0, 0.0);
-				foreach (BaseMountingSystem item in from it in SurfaceEditor.MountingSystems
+				foreach (BaseMountingSystem system in from it in SurfaceEditor.MountingSystems
 					where it.ProfilesH.Count > 0
 					select it)
 				{
-					MountingProfileItem mountingProfileItem = item.ProfilesH.FirstOrDefault((MountingProfileItem profileItem) => Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileH));
+					MountingProfileItem mountingProfileItem = system.ProfilesH.FirstOrDefault((MountingProfileItem profileItem) => Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileH));
 					if (mountingProfileItem != null)
 					{
 						surfaceGridRowElement.Props.ProfileOffset = new Vector3(mountingProfileItem.Offset);
@@ -857,14 +857,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 				SurfaceGridColumnElement surfaceGridColumnElement = (SurfaceGridColumnElement)base.Columns[j];
 				surfaceGridColumnElement.ProfileV = verticalProfile;
 				surfaceGridColumnElement.Props.ProfileOffset = new Vector3(0.0, 0.0, 0.0);
-				foreach (BaseMountingSystem item2 in from it in SurfaceEditor.MountingSystems
+				foreach (BaseMountingSystem system in from it in SurfaceEditor.MountingSystems
 					where it.ProfilesV.Count > 0
 					select it)
 				{
-					MountingProfileItem mountingProfileItem2 = item2.ProfilesV.FirstOrDefault((MountingProfileItem profileItem) => Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileV));
-					if (mountingProfileItem2 != null)
+					MountingProfileItem mountingProfileItem = system.ProfilesV.FirstOrDefault((MountingProfileItem profileItem) => Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileV));
+					if (mountingProfileItem != null)
 					{
-						surfaceGridColumnElement.Props.ProfileOffset = new Vector3(mountingProfileItem2.Offset);
+						surfaceGridColumnElement.Props.ProfileOffset = new Vector3(mountingProfileItem.Offset);
 						break;
 					}
 				}
@@ -959,12 +959,12 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 
 		private static int CountProfilePieces(double totalLength, double profileLength)
 		{
-			int num = (int)Math.Floor(totalLength / profileLength);
-			if (Util.Round(totalLength - (double)num * profileLength, 4) > 0.0)
+			int pieces = (int)Math.Floor(totalLength / profileLength);
+			if (Util.Round(totalLength - (double)pieces * profileLength, 4) > 0.0)
 			{
-				num++;
+				pieces++;
 			}
-			return num;
+			return pieces;
 		}
 
 		private void OnDocumentWritten(DocumentEventArgs e)
@@ -986,14 +986,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			return Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileV);
 		}
 
-		private MountingProfileItem FindHorizontalProfile(BaseMountingSystem bms)
+		private MountingProfileItem FindHorizontalProfile(BaseMountingSystem system)
 		{
-			return bms.ProfilesH.FirstOrDefault((MountingProfileItem mpi) => Path.GetFileNameWithoutExtension(mpi.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileH));
+			return system.ProfilesH.FirstOrDefault((MountingProfileItem profileItem) => Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileH));
 		}
 
-		private bool IsHorizontalProfileItem(MountingProfileItem mpi)
+		private bool IsHorizontalProfileItem(MountingProfileItem profileItem)
 		{
-			return Path.GetFileNameWithoutExtension(mpi.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileH);
+			return Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileH);
 		}
 
 		private double GetHorizontalProfileLength(BaseGridRowElement row)
@@ -1001,19 +1001,19 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			return row.Fields.FieldBorders.Cast<Line3>().Where((Line3 l) => !(Math.Abs(l.p1.y - row.Fields.BorderLines[1].p1.y) < 1E-05) || Rows[Rows.Count - 1] == row).Select((Line3 l) => Util.Round(l.Length, 4)).Sum();
 		}
 
-		private MountingProfileItem FindVerticalProfile(BaseMountingSystem bms)
+		private MountingProfileItem FindVerticalProfile(BaseMountingSystem system)
 		{
-			return bms.ProfilesV.FirstOrDefault((MountingProfileItem mpi) => Path.GetFileNameWithoutExtension(mpi.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileV));
+			return system.ProfilesV.FirstOrDefault((MountingProfileItem profileItem) => Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileV));
 		}
 
-		private bool IsVerticalProfileItem(MountingProfileItem mpi)
+		private bool IsVerticalProfileItem(MountingProfileItem profileItem)
 		{
-			return Path.GetFileNameWithoutExtension(mpi.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileV);
+			return Path.GetFileNameWithoutExtension(profileItem.ItemFile) == Path.GetFileNameWithoutExtension(ElementProps.ProfileFileV);
 		}
 
-		private double GetVerticalProfileLength(BaseGridColumnElement ce)
+		private double GetVerticalProfileLength(BaseGridColumnElement column)
 		{
-			return ce.Column.FieldBorders.Cast<Line3>().Where((Line3 l) => !(Math.Abs(l.p1.x - ce.Column.BorderLines[0].p1.x) < 1E-05) || Columns[0] == ce).Select((Line3 l) => Util.Round(l.Length, 4)).Sum();
+			return column.Column.FieldBorders.Cast<Line3>().Where((Line3 l) => !(Math.Abs(l.p1.x - column.Column.BorderLines[0].p1.x) < 1E-05) || Columns[0] == column).Select((Line3 l) => Util.Round(l.Length, 4)).Sum();
 		}
 	}
 }
