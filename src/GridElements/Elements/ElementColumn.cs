@@ -48,7 +48,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
         {
         }
 
-        internal ElementColumn(GridOrientation orientation, int spacingIndex, int spacing) : base(orientation, (BConstructionalElement)null, spacingIndex, spacing)
+        internal ElementColumn(GridOrientation orientation, int spacingIndex, int spacing) : base(orientation, null, spacingIndex, spacing)
         { 
         }
         #endregion

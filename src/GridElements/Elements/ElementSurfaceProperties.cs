@@ -537,7 +537,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
       ratio = overall.Width / overall.Height;
       form.ViewMap.ZoomAll();
       form.Size = new Size((int)(480 * ratio), 480);
-      Bitmap bitmap = (Bitmap)form.ViewMap.GetImage((int)form.Width, (int)form.Height);
+      Bitmap bitmap = (Bitmap)form.ViewMap.GetImage(form.Width, form.Height);
       form.ClearView();
       return bitmap;
     }
@@ -596,7 +596,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
                 tex = SceneManager.LoadTexture(this.Materials[partField.MaterialId].VisuMaterial.BaseTexture.Name);
 
                 if (!materialImages.ContainsKey(partField.MaterialId))
-                  materialImages.Add(partField.MaterialId, (Image)(tex == null ? null : tex.CreateBitmap()));
+                  materialImages.Add(partField.MaterialId, tex == null ? null : tex.CreateBitmap());
 
                 Vector3 scale = new Vector3();
                 Vector3 shear = new Vector3();
