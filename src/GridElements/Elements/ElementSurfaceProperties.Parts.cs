@@ -19,8 +19,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     /// </summary>
     private void CloneValuesTo(ElementSurfaceProperties destination)
     {
-      destination._parent = _parent;
-      destination._partsList = new ElementPartsGrid(_partsList);
+      destination._ownerGridPart = _ownerGridPart;
+      destination._partsGrid = new ElementPartsGrid(_partsGrid);
       destination._fillColor = _fillColor;
       _elementLineProps.CopyValuesTo(destination._elementLineProps);
       _elementFillProps.CopyValuesTo(destination._elementFillProps);
@@ -71,8 +71,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
         for (int j = 0; j < columns; j++)
         {
           ElementPartField old = null;
-          if (keepPartProperties && i < _partsList.Rows.Count && j < _partsList.Rows[i].GridFields.Count)
-            old = _partsList.Rows[i].GridFields[j] as ElementPartField;
+          if (keepPartProperties && i < _partsGrid.Rows.Count && j < _partsGrid.Rows[i].GridFields.Count)
+            old = _partsGrid.Rows[i].GridFields[j] as ElementPartField;
           ElementPartFieldProperties props = old != null ? new ElementPartFieldProperties(old.PartFieldProperties) : null;
           double left = j * partWidth + (props != null ? props.BorderX : 0.0);
           double right = (j + 1) * partWidth - (props != null ? props.BorderRight : 0.0);
@@ -80,7 +80,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
           double top = (i + 1) * partHeight - (props != null ? props.BorderY : 0.0);
           Poly2Ex surface = new Poly2Ex(Poly2.CreateRectangle(new Vector2(left, bottom), new Vector2(right, top)));
           if (props == null)
-            props = new ElementPartFieldProperties(j + i * columns, surface, _parent);
+            props = new ElementPartFieldProperties(j + i * columns, surface, _ownerGridPart);
           ElementPartField part = new ElementPartField(props, surface, partWidth, partHeight, i, j);
           if (old != null)
             part.MaterialId = old.MaterialId;
@@ -89,7 +89,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
         parts.Rows.Add(row);
       }
       parts.Rebuild();
-      _partsList = parts;
+      _partsGrid = parts;
     }
 
     /// <summary>
@@ -100,22 +100,22 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     {
       List<MeasureDisplayItem> measures = new List<MeasureDisplayItem>();
       // The parts' cells lie side by side from the origin (their surfaces are smaller by the borders).
-      double width = _partsList.Rows.Count > 0 ? _partsList.Rows[0].GridFields.Sum(field => field.Width) : 0.0;
-      double height = _partsList.Rows.Sum(row => row.GridFields.Count > 0 ? row.GridFields[0].Height : 0.0);
+      double width = _partsGrid.Rows.Count > 0 ? _partsGrid.Rows[0].GridFields.Sum(field => field.Width) : 0.0;
+      double height = _partsGrid.Rows.Sum(row => row.GridFields.Count > 0 ? row.GridFields[0].Height : 0.0);
       Vector2 origin = withTranslation ? new Vector2(-width / 2.0, -height / 2.0) : new Vector2(0.0, 0.0);
       double offset = 0.2;
       measures.Add(new MeasureDisplayItem(new Vector2(origin.x, origin.y - offset), new Vector2(origin.x + width, origin.y - offset)));
       measures.Add(new MeasureDisplayItem(new Vector2(origin.x - offset, origin.y), new Vector2(origin.x - offset, origin.y + height)));
-      if (details && _partsList.Rows.Count > 0)
+      if (details && _partsGrid.Rows.Count > 0)
       {
         double x = origin.x;
-        foreach (GridField field in _partsList.Rows[0].GridFields)
+        foreach (GridField field in _partsGrid.Rows[0].GridFields)
         {
           measures.Add(new MeasureDisplayItem(new Vector2(x, origin.y + height + offset), new Vector2(x + field.Width, origin.y + height + offset)));
           x += field.Width;
         }
         double y = origin.y;
-        foreach (GridRowBase row in _partsList.Rows)
+        foreach (GridRowBase row in _partsGrid.Rows)
         {
           double rowHeight = row.GridFields.Count > 0 ? row.GridFields[0].Height : 0.0;
           measures.Add(new MeasureDisplayItem(new Vector2(origin.x + width + offset, y), new Vector2(origin.x + width + offset, y + rowHeight)));

@@ -64,12 +64,12 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     /// <summary>
     /// Übergeordnetes Gridteil des Elementes
     /// </summary>
-    private ParentGridPart _parent;
+    private ParentGridPart _ownerGridPart;
 
     /// <summary>
     /// Grid mit den Teilen des Elementes
     /// </summary>
-    private ElementPartsGrid _partsList;
+    private ElementPartsGrid _partsGrid;
 
     /// <summary>
     /// Farbe der Verglasungsfläche bzw. Textur
@@ -152,17 +152,17 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     internal ElementSurfaceProperties(ElementSurfaceProperties properties)
       : base(properties)
     {
-      _partsList = new ElementPartsGrid();
+      _partsGrid = new ElementPartsGrid();
       // Klonen der Parametergridkomponenten
 
       properties.CloneValuesTo(this);
     }
 
-    internal ElementSurfaceProperties(Type elementType, int textAlignInitValue, ElementUsage usedFor, bool hidefields = false)
-      : base(elementType, textAlignInitValue, AECManager.MaterialDatabase.GetDefaultMaterialName("aecMatGridCommon"), hidefields)
+    internal ElementSurfaceProperties(Type elementType, int subType, ElementUsage usedFor, bool ignoreMaterials = false)
+      : base(elementType, subType, AECManager.MaterialDatabase.GetDefaultMaterialName("aecMatGridCommon"), ignoreMaterials)
     {
       _elementUsage = usedFor;
-      _partsList = new ElementPartsGrid();
+      _partsGrid = new ElementPartsGrid();
       _maxwidth = 2;
       _maxheight = 3.675;
       _textInfo = new TextData();
@@ -185,7 +185,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
       try
       {
         _elementFillProps = (HatchFillProperties)info.GetValue("elementFillProps", typeof(HatchFillProperties));
-        _partsList = info.GetValue("grid", typeof(ElementPartsGrid)) as ElementPartsGrid;
+        _partsGrid = info.GetValue("grid", typeof(ElementPartsGrid)) as ElementPartsGrid;
         _elementLineProps = (LineProperties)info.GetValue("elementLineProps", typeof(LineProperties));
         _fillColor = (Color)info.GetValue("glassColor", typeof(Color));
         _texture = info.GetString("texture");
@@ -198,7 +198,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
         _elementUsage = (ElementUsage)info.GetInt32("usageType");
         _typeIndex = info.GetInt32("typeIndex");
         _article = (FacadeElementArticle)info.GetValue("article", typeof(FacadeElementArticle));
-        _parent = (ParentGridPart)info.GetInt32("materialOwner");
+        _ownerGridPart = (ParentGridPart)info.GetInt32("materialOwner");
         _texTransform = (Transform3DList)info.GetValue("TextureTransform", typeof(Transform3DList));
         _hideFields = info.GetBoolean("hideFields");
       }
@@ -222,8 +222,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
       : this(typeof(SurfaceGridElement), 0, ElementUsage.OnElement)
     { }
 
-    internal ElementSurfaceProperties(bool hidden)
-      : this(typeof(SurfaceGridElement), 0, ElementUsage.OnElement, hidden)
+    internal ElementSurfaceProperties(bool ignoreMaterials)
+      : this(typeof(SurfaceGridElement), 0, ElementUsage.OnElement, ignoreMaterials)
     { }
 
     #region Public IDialogData-Members
@@ -267,7 +267,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     /// </summary>
     internal ElementPartsGrid PartsGrid
     {
-      get { return _partsList; }
+      get { return _partsGrid; }
     }
 
     // Textur
@@ -339,8 +339,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     // Ohne ParentGridPart am Element
     internal ParentGridPart OwnerGridPart
     {
-      get { return _parent; }
-      set { _parent = value; }
+      get { return _ownerGridPart; }
+      set { _ownerGridPart = value; }
     }
 
     internal FacadeElementArticle Article
@@ -443,7 +443,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
     {
       base.GetObjectData(info, context);
       // spezielle zusätzliche Werte eintragen.
-      info.AddValue("grid", _partsList);
+      info.AddValue("grid", _partsGrid);
       info.AddValue("glassColor", _fillColor);
       info.AddValue("elementFillProps", _elementFillProps);
       info.AddValue("elementLineProps", _elementLineProps);
@@ -457,7 +457,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
       info.AddValue("infoTextData", _textInfo);
       info.AddValue("ignoreOpenings", _ignoreOpenings);
       info.AddValue("article", _article);
-      info.AddValue("materialOwner", (int)_parent);
+      info.AddValue("materialOwner", (int)_ownerGridPart);
       info.AddValue("TextureTransform", _texTransform);
       info.AddValue("hideFields", _hideFields);
     }
@@ -526,7 +526,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
       DefaultFrontViewObject elementObj = new DefaultFrontViewObject(null);
 
       elementObj.DisplayList = BuildDisplayItems(Vector2.zeroVector, null, elementObj, Color.LightSteelBlue, false);
-      elementObj.DisplaySize = _partsList.Contour.GetBBox();
+      elementObj.DisplaySize = _partsGrid.Contour.GetBBox();
       elementObj.MeasureDisplayList = this.CreateFrontViewElementRepresentation(true, false);
 
       double ratio = elementObj.DisplaySize.Width / elementObj.DisplaySize.Depth;
@@ -549,7 +549,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
 
     internal List<FrontViewDisplayItem> BuildDisplayItems(Vector2 translation, ViewManFrontView geoman, BaseObject obj, Color color, bool visual, Poly2 lagekontur = null)
     {
-      if (_partsList.Rows.Count == 0)
+      if (_partsGrid.Rows.Count == 0)
       {
         CreateParts(false, null);
       }
@@ -572,9 +572,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
 
       Dictionary<int, Image> materialImages = new Dictionary<int, Image>();
 
-      for (int i = 0; i < _partsList.Rows.Count; i++)
+      for (int i = 0; i < _partsGrid.Rows.Count; i++)
       {
-        GridRowBase row = _partsList.Rows[i];
+        GridRowBase row = _partsGrid.Rows[i];
         for (int j = 0; j < row.GridFields.Count; j++)
         {
           ElementPartField partField = row.GridFields[j] as ElementPartField;
