@@ -113,7 +113,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements
         /// <summary>
         /// Takes the values of the controls into the properties and reports the change.
         /// </summary>
-        private void ValueChanged(bool texture = true)
+        private void ValueChanged(bool takeTexture = true)
         {
             if (_DisableValueChangedEvent || _Props == null)
             {
@@ -138,7 +138,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements
             _Props.RebuildGrid = this.chkRebuildGrid.Checked;
             _Props.ProfileFileH = this.catalogFileSelectorProfileH.FileName;
             _Props.ProfileFileV = this.catalogFileSelectorProfileV.FileName;
-            if (texture)
+            if (takeTexture)
             {
                 _Props.Texture = this.pickTexture.Path;
             }

@@ -45,9 +45,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
             source.CopyValuesTo(this);
         }
 
-        internal ElementPartFieldProperties(int index, Poly2Ex p, ParentGridPart materialOwner)
+        internal ElementPartFieldProperties(int index, Poly2Ex contour, ParentGridPart materialOwner)
         {
-            polyEx = new Poly2Ex(p);
+            polyEx = new Poly2Ex(contour);
 
             elementFillProps.FillStyle = FillStyle.DiagCross;
 

@@ -174,9 +174,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Elements
         private void PreparePreview()
         {
             // Put the surface into the scene and display it.
-            ISceneNode foilNode = m_elementSurfaceProperties.CreateSceneNode();
-            CadPreview.Scene.AddObject( foilNode );
-            CadPreview.CurrentObject = foilNode;
+            ISceneNode surfaceNode = m_elementSurfaceProperties.CreateSceneNode();
+            CadPreview.Scene.AddObject( surfaceNode );
+            CadPreview.CurrentObject = surfaceNode;
             CadPreview.ShowAll();
         }
 
