@@ -48,11 +48,11 @@ namespace PartsListExport
                 SurfaceGridElement surface = Cad.CyCore.Application.ActiveDocument.FindBaseObjectByGuid(plant.Guid) as SurfaceGridElement;
                 if (surface != null)
                 {
-                	FacadePartsList tmpPartsList = new FacadePartsList(surface.PartsListProps.PartsList);
-                	tmpPartsList.Name = surface.PartsListProps.PartsList.Name;
+                	FacadePartsList partsList = new FacadePartsList(surface.PartsListProps.PartsList);
+                	partsList.Name = surface.PartsListProps.PartsList.Name;
 
-                	tmpPartsList.FacadeBitmap = surface.RenderFrontViewBitmap();
-                	foreach(FacadePartsListItem item in tmpPartsList.ItemList)
+                	partsList.FacadeBitmap = surface.RenderFrontViewBitmap();
+                	foreach(FacadePartsListItem item in partsList.ItemList)
                 	{
                 		if(item.IndexX > -1 && item.IndexY > -1)
                 		{
@@ -63,7 +63,7 @@ namespace PartsListExport
                 			Cad.CyCore.Application.Settings.Common.ShowLineWidth = true;	
                 		}
                 	}
-                	partsListList.Add(tmpPartsList);
+                	partsListList.Add(partsList);
                 }
             }
             
@@ -100,16 +100,16 @@ namespace PartsListExport
         private Bitmap CreateInlayImage(SurfaceGridElementField field)
 		{
 			FrontViewForm inlayCreator = new FrontViewForm();
-        	DefaultFrontViewObject va = new DefaultFrontViewObject(null);
-            va.DisplayList = field.ElementFacadeProps.BuildDisplayItems(Vector2.zeroVector, null, null, Color.Empty,true, field.MainSurface.Contours.GetBBox().CreatePolygon());
+        	DefaultFrontViewObject frontViewObject = new DefaultFrontViewObject(null);
+            frontViewObject.DisplayList = field.ElementFacadeProps.BuildDisplayItems(Vector2.zeroVector, null, null, Color.Empty,true, field.MainSurface.Contours.GetBBox().CreatePolygon());
 			
 			inlayCreator.Size = new Size(900,900);
-        	inlayCreator.Insert(new BaseList<IFrontViewRepresentable>() { va },true);
+        	inlayCreator.Insert(new BaseList<IFrontViewRepresentable>() { frontViewObject },true);
         	(inlayCreator.ViewMap as FrontViewMap2D)?.ZoomAll();
         	Bitmap inlay = new Bitmap(inlayCreator.ViewMap.GetImage(900,900));
         	inlayCreator.Dispose();
-        	va.DisposeVisualizationObject(true);
-        	va.Dispose();
+        	frontViewObject.DisposeVisualizationObject(true);
+        	frontViewObject.Dispose();
         	return inlay;
 		}
         

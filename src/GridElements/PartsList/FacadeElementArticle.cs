@@ -22,7 +22,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         /// <summary>
         /// The objects auxiliary file
         /// </summary>
-        private string objectName;
+        private string auxiliaryFile;
 
         /// <summary>
         /// The API string, define the type of the mark.
@@ -78,7 +78,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                 objectFile = info.GetString("objectFile");
                 marking = info.GetString("marking");
                 positionText = info.GetString("positionText");
-                objectName = info.GetString("auxiliaryFile");
+                auxiliaryFile = info.GetString("auxiliaryFile");
             }
             catch
             {
@@ -106,7 +106,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
             objectFile = source.objectFile;
             marking = source.marking;
             positionText = source.positionText;
-            objectName = source.objectName;
+            auxiliaryFile = source.auxiliaryFile;
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
 
             info.AddValue("marking", marking);
             info.AddValue("positionText", positionText);
-            info.AddValue("auxiliaryFile", objectName);
+            info.AddValue("auxiliaryFile", auxiliaryFile);
             base.GetObjectData(info, context);
         }
 
@@ -169,8 +169,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         /// <value>The auxiliary file.</value>
         internal string AuxiliaryFile
         {
-            get { return objectName; }
-            set { objectName = value; }
+            get { return auxiliaryFile; }
+            set { auxiliaryFile = value; }
         }
 
         /// <summary>

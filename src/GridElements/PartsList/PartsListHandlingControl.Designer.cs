@@ -242,9 +242,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         }
 
         /// <summary>
-        /// Event triggered when the cmbLayerSelector selected item changes. This will reload the parts list.
+        /// Event triggered when the plantList selected item changes. This will reload the parts list.
         /// </summary>
-        private void cmbLayerSelector_SelectedIndexChanged(object sender, EventArgs e)
+        private void plantList_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (isInitialized)
                 this.RefreshTabPageCompleteShoppingCard();
@@ -342,7 +342,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
             this.plantList.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.plantList.FormattingEnabled = true;
             this.plantList.Name = "cboPlantList";
-            this.plantList.SelectedIndexChanged += new System.EventHandler(this.cmbLayerSelector_SelectedIndexChanged);
+            this.plantList.SelectedIndexChanged += new System.EventHandler(this.plantList_SelectedIndexChanged);
             // 
             // showRapport
             // 

@@ -133,7 +133,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         {
             e.Document.DocumentBaseObjectModified += Document_DocumentBaseObjectModified;
             _document = e.Document;
-            Document_DocumentBaseObjectModified(true);
+            RebuildPlantList(true);
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         private void DocManager_ActiveDocumentChanged(DocumentEventArgs e)
         {
             _document = e.Document;
-            Document_DocumentBaseObjectModified();
+            RebuildPlantList();
         }
 
         /// <summary>
@@ -173,14 +173,14 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         private void DocManager_DocumentClosed(DocumentEventArgs e)
         {
             e.Document.DocumentBaseObjectModified -= Document_DocumentBaseObjectModified;
-            Document_DocumentBaseObjectModified(false, true);
+            RebuildPlantList(false, true);
             PartsListRebuilded?.Invoke(this, null);
         }
    
         /// <summary>
         /// Rebuilds the <see cref="_plants"/> list.
         /// </summary>
-        private void Document_DocumentBaseObjectModified(bool addDialogAppliedEvent = false, bool isClosed = false)
+        private void RebuildPlantList(bool addDialogAppliedEvent = false, bool isClosed = false)
         {
             _plants.Clear();
             _plants.Add(new PlantListItem(Guid.Empty, Strings.strAllPlants, new List<Guid>()));
@@ -213,7 +213,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                 foreach (var item in GetPartsListFor(_plants[i].Guid).ItemList.OfType<FacadePartsListItem>())
                 {
                     // is the part already in the list?
-                    var add = false;
+                    var found = false;
                     foreach (var compare in result.ItemList.OfType<FacadePartsListItem>())
                     {
                         if (compare.ArticleName != item.ArticleName 
@@ -229,10 +229,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                         }
                         // if article is already in the list the amount should be added
                         compare.Amount += item.Amount;
-                        add = true;
+                        found = true;
                         break;
                     }
-                    if (!add)
+                    if (!found)
                     {
                         // if article is not in the list, just add it
                         result.ItemList.Add(new FacadePartsListItem(item));
@@ -382,10 +382,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                 }
                 else if (plant != null)
                 {
-                    var p = PlantItems.Find(m => m.Guid == plant.ObjectGuid);
-                    if (p != null)
+                    var item = PlantItems.Find(m => m.Guid == plant.ObjectGuid);
+                    if (item != null)
                     {
-                        p.Name = plant.Name;
+                        item.Name = plant.Name;
                     }
                     GetPartsList(plant);
                 }

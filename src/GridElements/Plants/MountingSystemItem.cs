@@ -25,7 +25,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
         /// <summary>
         /// The objects type.
         /// </summary>
-        private AssemblySystemItemType ivType;
+        private AssemblySystemItemType itemType;
 
         /// <summary>
         /// The objects file.
@@ -42,7 +42,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
         /// </summary>
         private double supportHeight;
 
-        private FacadeMountingArticle eaArt;
+        private FacadeMountingArticle mountingArticle;
 
         private const int ClassVersion = 2;
 
@@ -54,7 +54,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
         {
             offset = new Vector3();
 
-            eaArt = PartsListManager.AssemblySystemArticles.Find((item)=> item.ArticleNumber == identifier);
+            mountingArticle = PartsListManager.AssemblySystemArticles.Find((item)=> item.ArticleNumber == identifier);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
             try
             {
                 name = info.GetString("name");
-                ivType = (AssemblySystemItemType) info.GetInt32("itemType");
+                itemType = (AssemblySystemItemType) info.GetInt32("itemType");
                 itemFile = info.GetString("itemFile");
                 offset = (Vector3) info.GetValue("offset", typeof (Vector3));
                 supportHeight = info.GetDouble("supportHeight");
@@ -87,7 +87,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
                 this.Log(e);
             }
 
-            eaArt = PartsListManager.AssemblySystemArticles.Find(item =>
+            mountingArticle = PartsListManager.AssemblySystemArticles.Find(item =>
                                                                  item.ArticleNumber == this.Identifier);
         }
 
@@ -120,7 +120,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
         {
             base.GetObjectData(info, context);
             info.AddValue("name", name);
-            info.AddValue("itemType", (int) ivType);
+            info.AddValue("itemType", (int) itemType);
             info.AddValue("itemFile", itemFile);
             info.AddValue("offset", offset);
             info.AddValue("supportHeight", supportHeight);
@@ -169,8 +169,8 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
         /// </summary>
         public AssemblySystemItemType ItemType
         {
-            get { return ivType; }
-            set { ivType = value; }
+            get { return itemType; }
+            set { itemType = value; }
         }
 
         /// <summary>
@@ -209,13 +209,13 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Plants
             if (destination == null)
                 return;
             destination.name = name;
-            destination.ivType = ivType;
+            destination.itemType = itemType;
             destination.itemFile = itemFile;
             offset.CopyValuesTo(destination.Offset);
             destination.supportHeight = supportHeight;
             destination.offset = offset;
             destination.supportHeight = supportHeight;
-            destination.eaArt = eaArt;
+            destination.mountingArticle = mountingArticle;
         }
 
         /// <summary>
