@@ -289,7 +289,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                 facade.CreatePartsList();
                 if (facade.PartsListProps != null)
                 {
-                    result = (BasePartsList)facade.PartsListProps.PartsList;
+                    result = facade.PartsListProps.PartsList;
                     result.Name = facade.Name;
                 }
             }
