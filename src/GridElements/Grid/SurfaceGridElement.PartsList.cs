@@ -26,7 +26,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.Grid
 			}
 			props.PartsList.Name = Name;
 			props.PartsList.Columns.Clear();
-			props.PartsList.Columns.AddRange(PartsListManager.PrepareDataGridViewCoumm());
+			props.PartsList.Columns.AddRange(PartsListManager.PrepareDataGridViewColumns());
 			props.PartsList.ItemList.Clear();
 			foreach (BaseGridRowElement row in base.Rows)
 			{

@@ -58,7 +58,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
             // Build the dropdown list of colums visibility.
             // Collect all columns.
             dataGridPartsList.AutoGenerateColumns = false;
-            ColumnInfo.InitDataGrid(PartsListManager.PrepareDataGridViewCoumm(), dataGridPartsList);
+            ColumnInfo.InitDataGrid(PartsListManager.PrepareDataGridViewColumns(), dataGridPartsList);
 
             // Attack events, which refreshes the list, which shows which document is actual visible.
             Application.DocManager.ActiveDocumentChanged += docManager_DocumentChanged;

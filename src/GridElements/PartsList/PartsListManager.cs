@@ -84,7 +84,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         /// <summary>
         /// Prepaires the column infos for a DataGridView.
         /// </summary>
-        public static List<ColumnInfo> PrepareDataGridViewCoumm()
+        public static List<ColumnInfo> PrepareDataGridViewColumns()
         {
             return new List<ColumnInfo>
             {

@@ -52,24 +52,6 @@ namespace Cad.CyUtil
             info.AddValue("identifier", identifier, typeof(T));
         }
     }
-
-    [Serializable]
-    public partial class Pair<TFirst, TSecond>
-    {
-        public Pair()
-        {
-        }
-
-        public Pair(TFirst first, TSecond second)
-        {
-            First = first;
-            Second = second;
-        }
-
-        public TFirst First { get; set; }
-
-        public TSecond Second { get; set; }
-    }
 }
 
 namespace Cad.CyUtil.Collections
