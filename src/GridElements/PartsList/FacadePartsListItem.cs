@@ -56,7 +56,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         /// </summary>
         public FacadePartsListItem(FacadePartsListItem source): base(source)
         {
-            source.SetMembersOfInherastedClasses(this);
+            source.SetMembersOfInheritedClasses(this);
         }
 
         /// <summary>
@@ -216,10 +216,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                 return;
             }
             base.CopyValuesTo(destination);
-            SetMembersOfInherastedClasses(destination as FacadePartsListItem);
+            SetMembersOfInheritedClasses(destination as FacadePartsListItem);
         }
 
-        private void SetMembersOfInherastedClasses(FacadePartsListItem copy)
+        private void SetMembersOfInheritedClasses(FacadePartsListItem copy)
         {
             copy._image = (Bitmap)_image?.Clone();
             copy._contour = _contour == null ? null : new Poly2Ex(_contour);

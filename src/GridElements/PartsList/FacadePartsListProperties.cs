@@ -70,10 +70,10 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
                 throw new BaseArgumentException("Parameter 'destination' is not of type 'PartsListProperties'.");
             }
             base.CopyValuesTo(data);
-            SetMembersOfInherastedClasses(data);
+            SetMembersOfInheritedClasses(data);
         }
 
-        private void SetMembersOfInherastedClasses(FacadePartsListProperties copy)
+        private void SetMembersOfInheritedClasses(FacadePartsListProperties copy)
         {
 
         }

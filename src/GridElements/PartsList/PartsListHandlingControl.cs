@@ -100,9 +100,9 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         }
 
         /// <summary>
-        /// Refreshes the tab text with the current plant name.
+        /// Refreshes the plant list with the plants of the parts lists.
         /// </summary>
-        private void RefreshTabText()
+        private void RefreshPlantList()
         {
             isInitialized = false;
 
@@ -155,7 +155,7 @@ namespace Cad.PlugIns.SurfaceEditor.GridElements.PartsList
         /// </summary>
         private void RefreshTabPageCompleteShoppingCard()
         {
-            this.RefreshTabText();
+            this.RefreshPlantList();
 
             // due to updating the datagrid the combobox will be changed. To avoid initialzing a new list, event far be fired.
             bool canProcessEvents = this.isInitialized;
